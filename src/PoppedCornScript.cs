@@ -1,0 +1,162 @@
+using UnityEngine;
+
+/// <summary>
+/// A popped piece: extra gravity, buttering, and an optional curved flight to the score star that
+/// pays its points on arrival.
+/// </summary>
+public class PoppedCornScript : MonoBehaviour {
+
+	private float AddedGravity = 10.0f;
+	
+	public Vector3 shadowPlaneScale;
+	
+	public float FlyToScoreSpeed;
+	private GameObject shadowPlane;
+	
+	public bool isFlyingPopcorn;
+	public int flyingPoints;
+	
+	public float TrailRendererTime;
+	
+	DirectorScript directorScript;
+	
+	private ParticleSystem butterParticles;
+	private bool buttered = false;
+	
+	PolynomialPath path = null;
+	
+	
+	
+	// Use this for initialization
+	void Awake () {
+		directorScript = GameObject.Find("Director").GetComponent<DirectorScript>();
+		Reset();
+	}
+	
+	public void Reset()
+	{
+		buttered = false;
+		
+		// Pooled pieces get reused, so Reset must undo any butter tint and texture.
+		this.renderer.material.color = new Color(1, 1, 1, 1);
+		this.renderer.material.mainTexture = directorScript.popcornTexture;
+	}
+	
+	public void SetFlyingPoints(int pointsIn, bool onlyDeflectDown = false)
+	{
+		flyingPoints = pointsIn;
+		
+		Camera nguiCamera = directorScript.nguiCamera.camera;
+		// Turns the star's NGUI screen spot into a world point in the popcorn camera's view, one
+		// unit in front of it.
+		Vector3 viewportPos = nguiCamera.WorldToViewportPoint(directorScript.scorePanelScript.GetStarSpritePosition());
+		
+		viewportPos.z = 1.0f;
+		
+		Vector3 target = directorScript.popcornCamera.ViewportToWorldPoint(viewportPos);
+		
+		path = PolynomialPath.CurveFlyToTarget(target, this.transform.position, FlyToScoreSpeed, directorScript.pausePanelScript.GetTime(), directorScript.popcornCamera, onlyDeflectDown);
+		
+		TrailRenderer tr = this.GetComponent<TrailRenderer>();
+		tr.time = TrailRendererTime;
+	}
+	
+	public void Butter()
+	{
+		// Buttering only counts once per piece, so a second hit adds no point and no achievement
+		// progress.
+		if(!buttered)
+		{
+			this.renderer.material.color = new Color(1, 0.9f, 0, 1);
+			this.renderer.material.mainTexture = directorScript.butterTexture;
+			
+			GameObject particlesToCreate2 = directorScript.butterParticlePool.GetObject();
+			particlesToCreate2.transform.position = this.transform.position;
+			
+			ParticleSystem ps = particlesToCreate2.transform.GetChild(0).GetComponent<ParticleSystem>();
+			ps.Play();
+			
+			buttered = true;
+			
+			GameObject plusOnePanel = directorScript.PlusOneScorePointsPanelPool.GetObject();
+			directorScript.SpawnScoreItem(plusOnePanel, 1, this.transform.localPosition, 0, 0);
+			
+			float randZAxis = Random.Range(-100.0f, 100.0f);
+			
+			rigidbody.AddForce(new Vector3(randZAxis, 1000, 0));
+			
+			directorScript.AddButterSplash(this.transform.position);
+			
+			PreformButterBlasterAchievementTracking(1);
+		}
+	}
+	
+	void PreformButterBlasterAchievementTracking(int numAdditionalPopcornsButtered)
+	{
+		// handle achievement for buttering popcorn
+		int totalButteredPopcorns = EncryptedPlayerPrefs.GetInt("TotalPopcornsButtered", 0);
+		totalButteredPopcorns += numAdditionalPopcornsButtered;
+		
+		// have to buttered 300 popcorn total
+		GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.BUTTER_BLASTER, (int)(((float)totalButteredPopcorns) / 300.0f * 100));
+		
+		// now update the map
+		EncryptedPlayerPrefs.SetInt("TotalPopcornsButtered", totalButteredPopcorns);
+	}
+	
+	public bool IsButtered()
+	{
+		return buttered;
+	}
+	
+	public void RemoveSelf()
+	{
+		directorScript.kernelLauncherScript.popcornPool.ReturnObject(this.gameObject);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		// Entering the butter tutorial waits for the piece to start falling.
+		if(rigidbody.velocity.y < 0.0f && directorScript.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.TransitioningToButterTutorial)
+		{
+			directorScript.kernelLauncherScript.StartButterTutorial();
+		}
+		
+		// Extra downward force each frame on top of normal physics gravity, scaled by mass.
+		rigidbody.AddForce(new Vector3(0, -rigidbody.mass * AddedGravity, 0));
+		
+		if(path != null)
+		{
+			bool isDone;
+			
+			Vector3 pos = path.AnimateAlongPath(out isDone);
+			
+			if(isDone)
+			{
+				path = null;
+				
+				directorScript.scorePanelScript.AddPoints(flyingPoints);
+				directorScript.scorePanelScript.PlayMedalAnimation();
+				
+				directorScript.scorePanelScript.DisplayPlusPointsLabel(flyingPoints);
+
+				// A flying piece is destroyed rather than put back in the pool, unlike pieces that
+				// leave the play area.
+				Destroy(this.gameObject);
+			}
+			else
+			{
+				this.transform.position = pos;
+			}
+		}
+		else
+		{
+			if(directorScript.IsOutsideGameplayArea(this.transform.position, rigidbody.velocity))
+			{
+				RemoveSelf();
+			}
+		}
+		
+	}
+}
