@@ -99,7 +99,7 @@ public class BonusSpinnerPanelScript : MonoBehaviour
         bool flag = director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.ShowSpinnerTutorialText;
         // Coins are taken only after every other condition passes, because the && chain
         // short-circuits, so a refused spin never costs coins.
-        if (flag || !bonusRollStarted && !startingSpinner && (director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.None && director.bonusCoinPanelScript.CheckAndRemoveCoinsForSpin()))
+        if (flag || !bonusRollStarted && !startingSpinner && (director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.TutorialFinished && director.bonusCoinPanelScript.CheckAndRemoveCoinsForSpin()))
         {
             KickOffSpinner();
             return true;

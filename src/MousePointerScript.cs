@@ -59,7 +59,7 @@ public class MousePointerScript : MonoBehaviour
 	{
 		tr.time = trTime;
 		// The pointer and trail stay hidden during any tutorial.
-		if (directorScript.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.None)
+		if (directorScript.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.TutorialFinished)
 		{
 			renderer.enabled = true;
 			tr.renderer.enabled = true;

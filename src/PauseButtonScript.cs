@@ -46,7 +46,7 @@ public class PauseButtonScript : MonoBehaviour
 	void OnClick()
 	{
 
-			if(director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.NONE)
+			if(director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.TutorialFinished)
 			{
 				director.pausePanelScript.MoveIntoPosition(true);
 				MoveIntoPosition(false);

@@ -55,7 +55,7 @@ public class ShakeCoinScript : MonoBehaviour
 		// clicked stops a coin from being counted twice, and taps while paused are ignored.
 		if( !clicked  && !directorScript.pausePanelScript.isPaused() )
 		{
-			if( directorScript.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.None
+			if( directorScript.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.TutorialFinished
 				|| directorScript.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.ShowShakeCoinTutorial )
 			{
 		
