@@ -64,16 +64,22 @@ public static class GameHost {
 
 	static void Look(TextWriter output) {
 		output.WriteLine("time " + Time.time.ToString("0.00", inv) + (Time.timeScale != 1f ? " (time scale " + Time.timeScale.ToString(inv) + ")" : ""));
+		Camera ui = null, world = Camera.main;
+		foreach (Camera cam in UnityEngine.Object.FindObjectsOfType<Camera>()) if (cam.orthographic) ui = cam;
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
-			if (label.enabled && label.alpha > 0f) output.WriteLine("label " + label.name + ": " + label.text);
+			if (label.enabled && label.alpha > 0f && OnScreen(ui, label)) output.WriteLine("label " + label.name + ": " + label.text);
 		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>())
-			output.WriteLine("text " + text.name + ": " + text.text);
+			if (OnScreen(world, text)) output.WriteLine("text " + text.name + ": " + text.text);
 		foreach (UISprite sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
-			if (sprite.enabled && sprite.alpha > 0f) output.WriteLine("sprite " + sprite.name + ": " + sprite.spriteName);
-		Camera cam = Camera.main;
-		foreach (KernelScript kernel in UnityEngine.Object.FindObjectsOfType<KernelScript>()) Place(output, "kernel", kernel, cam);
-		foreach (PoppedCornScript popcorn in UnityEngine.Object.FindObjectsOfType<PoppedCornScript>()) Place(output, "popcorn", popcorn, cam);
-		foreach (ShakeCoinScript coin in UnityEngine.Object.FindObjectsOfType<ShakeCoinScript>()) Place(output, "coin", coin, cam);
+			if (sprite.enabled && sprite.alpha > 0f && OnScreen(ui, sprite)) output.WriteLine("sprite " + sprite.name + ": " + sprite.spriteName);
+		foreach (KernelScript kernel in UnityEngine.Object.FindObjectsOfType<KernelScript>()) Place(output, kernel.isBurnt ? "burnt kernel" : "kernel", kernel, world);
+		foreach (PoppedCornScript popcorn in UnityEngine.Object.FindObjectsOfType<PoppedCornScript>()) Place(output, "popcorn", popcorn, world);
+		foreach (ShakeCoinScript coin in UnityEngine.Object.FindObjectsOfType<ShakeCoinScript>()) Place(output, "coin", coin, world);
+	}
+
+	static bool OnScreen(Camera cam, Component item) {
+		Vector3 p = cam.WorldToViewportPoint(item.transform.position);
+		return (cam.orthographic || p.z > 0f) && p.x >= 0f && p.x <= 1f && p.y >= 0f && p.y <= 1f;
 	}
 
 	static void Place(TextWriter output, string kind, Component item, Camera cam) {

@@ -27,6 +27,14 @@ public class Object {
 	public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 	public static Object Instantiate(Object original) {
+		return Instantiate(original, null, Quaternion.identity);
+	}
+
+	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
+		return Instantiate(original, (Vector3?)position, rotation);
+	}
+
+	static Object Instantiate(Object original, Vector3? position, Quaternion rotation) {
 		GameObject go = original as GameObject;
 		Component c = original as Component;
 		if (go == null && c == null) {
@@ -36,18 +44,12 @@ public class Object {
 		}
 		Dictionary<object, object> map = new Dictionary<object, object>();
 		GameObject root = UnityPlayer.CloneHierarchy(go != null ? go : c.gameObject, map);
+		if (position.HasValue) {
+			root.transform.position = position.Value;
+			root.transform.rotation = rotation;
+		}
+		UnityPlayer.Enter(root);
 		return go != null ? (Object)root : (Object)map[c];
-	}
-
-	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-		Object copy = Instantiate(original);
-		Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
-		UnityPlayer.Building++;
-		t.position = position;
-		t.rotation = rotation;
-		UnityPlayer.Building--;
-		UnityPlayer.Enter(t.gameObject);
-		return copy;
 	}
 
 	public static T[] FindObjectsOfType<T>() where T : Component {
@@ -68,7 +70,7 @@ public class Object {
 public class GameObject : Object {
 	internal List<Component> components = new List<Component>();
 	internal bool self = true, inScene, keep;
-	Transform trans;
+	internal Transform trans;
 	public string tag = "Untagged";
 	public int layer;
 
@@ -446,6 +448,7 @@ public static class UnityPlayer {
 				Component cc = c is MonoBehaviour ? (Component)Activator.CreateInstance(c.GetType()) : c.ShallowCopy();
 				cc.go = copy;
 				copy.components.Add(cc);
+				if (cc is Transform) copy.trans = (Transform)cc;
 				map[c] = cc;
 			}
 		}
@@ -462,8 +465,6 @@ public static class UnityPlayer {
 		GameObject root = (GameObject)map[original];
 		root.transform.parentT = null;
 		root.name = original.name + "(Clone)";
-		root.destroyed = false;
-		Enter(root);
 		return root;
 	}
 
@@ -507,15 +508,15 @@ public static class UnityPlayer {
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.awoken && !mb.started && mb.enabled && !mb.destroyed && g.activeInHierarchy) { mb.started = true; mb.Call("Start", null); }
 			}
-		foreach (GameObject g in scene)
-			foreach (Component c in g.components.ToArray())
-				if (!(c is MonoBehaviour) && !c.destroyed && g.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled)) c.EngineUpdate();
 		Send(scene, "Update");
 		foreach (Pending p in invokes.ToArray()) {
 			if (p.due > Time.time || !invokes.Contains(p)) continue;
 			if (p.rate < 0) invokes.Remove(p); else p.due += Mathf.Max(p.rate, 0.0001f);
 			if (!p.target.destroyed) p.target.Call(p.method, null);
 		}
+		foreach (GameObject g in scene)
+			foreach (Component c in g.components.ToArray())
+				if (!(c is MonoBehaviour) && !c.destroyed && g.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled)) c.EngineUpdate();
 		Send(scene, "LateUpdate");
 		foreach (Object o in toDestroy.ToArray()) DestroyNow(o);
 		toDestroy.Clear();
