@@ -54,6 +54,7 @@ public static class GameHost {
 			Look(output);
 			break;
 		case "quit":
+			PlayerPrefs.Save(); // Unity writes the prefs to disk when the player quits
 			return false;
 		default:
 			output.WriteLine("commands: wait SECONDS, touch X Y, drag X Y, release, click NAME, key escape, look, quit");
@@ -97,5 +98,6 @@ public static class GameHost {
 		Start(prefs, seed);
 		string line;
 		while ((line = Console.ReadLine()) != null && Execute(line, Console.Out)) {}
+		PlayerPrefs.Save();
 	}
 }

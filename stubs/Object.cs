@@ -353,7 +353,7 @@ public static class UnityPlayer {
 	public const float FrameTime = 1f / 60f;
 
 	public static void Reset() {
-		foreach (GameObject g in objects) g.destroyed = true;
+		foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 		objects.Clear(); toDestroy.Clear(); invokes.Clear(); loading.Clear(); levels.Clear();
 		Time.time = Time.deltaTime = Time.realtimeSinceStartup = Time.unscaledDeltaTime = 0f;
 		Time.timeScale = 1f;
