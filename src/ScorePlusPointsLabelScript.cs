@@ -22,12 +22,15 @@ public class ScorePlusPointsLabelScript : MonoBehaviour {
 		transform.localPosition += Vector3.up * riseSpeed * Time.deltaTime;
 		label.alpha = Mathf.Clamp01(timeLeft / lifeTime);
 		if(timeLeft <= 0)
-		{
-			GameObjectPool pool = DirectorScript.instance.PlusOneScorePointsPanelPool;
-			if(pool.activeObjects.Contains(gameObject))
-				pool.ReturnObject(gameObject);
-			else
-				Destroy(gameObject);
-		}
+			Finished();
+	}
+	
+	protected virtual void Finished()
+	{
+		GameObjectPool pool = DirectorScript.instance.PlusOneScorePointsPanelPool;
+		if(pool.activeObjects.Contains(gameObject))
+			pool.ReturnObject(gameObject);
+		else
+			Destroy(gameObject);
 	}
 }
