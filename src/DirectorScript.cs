@@ -486,11 +486,10 @@ public class DirectorScript : MonoBehaviour
 		return true;
 	}
 	
-	// Stand-in for the AdMob banner, which the plug-in here does not offer.
 	public void ShowAdMobBanner(bool show)
 	{
 		if (AdvertisementsEnabled())
-			Debug.Log("AdMob: banner " + (show ? "shown" : "hidden"));
+			AdMob.showBanner(show);
 	}
 	
 	// The pause panel's resume button (UIButtonMessage).

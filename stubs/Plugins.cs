@@ -51,6 +51,7 @@ public static class AdMob {
 		Debug.Log("AdMob: interstitial requested (" + androidUnitId + ")");
 	}
 	public static bool isInterstitalReady() { return interstitialLoaded; }
+	public static void showBanner(bool show) { Debug.Log("AdMob: banner " + (show ? "shown" : "hidden")); }
 	public static void displayInterstital() {
 		Debug.Log("AdMob: interstitial " + (interstitialLoaded ? "shown" : "not loaded"));
 		interstitialLoaded = false;
