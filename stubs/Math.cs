@@ -129,7 +129,6 @@ public struct Quaternion {
 	static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 360f ? 0f : a + 0f; }
 	public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 	public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : q; }
-	public static float Angle(Quaternion a, Quaternion b) { return (float)Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg; }
 	public static Quaternion Slerp(Quaternion a, Quaternion b, float t) {
 		t = Mathf.Clamp01(t);
 		float d = Dot(a, b);
@@ -178,11 +177,6 @@ public struct Color {
 	public Color(float r, float g, float b) : this(r, g, b, 1f) {}
 	public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 	public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-	public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-	public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-	public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-	public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-	public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 	public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 	public static Color Lerp(Color a, Color b, float t) { t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
 	public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
@@ -222,7 +216,6 @@ public struct Ray {
 	public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
 	public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 	public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-	public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 	public override string ToString() { return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction); }
 }
 
@@ -246,7 +239,6 @@ public static class Mathf {
 	public const float Deg2Rad = PI / 180f;
 	public const float Rad2Deg = 180f / PI;
 	public const float Epsilon = float.Epsilon;
-	public const float Infinity = float.PositiveInfinity;
 	public static float Abs(float f) { return Math.Abs(f); }
 	public static int Abs(int v) { return Math.Abs(v); }
 	public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
@@ -260,10 +252,7 @@ public static class Mathf {
 	public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 	public static float Floor(float f) { return (float)Math.Floor(f); }
 	public static float Round(float f) { return (float)Math.Round(f); }
-	public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-	public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 	public static int RoundToInt(float f) { return (int)Math.Round(f); }
-	public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 	public static float Min(float a, float b) { return a < b ? a : b; }
 	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
@@ -273,7 +262,6 @@ public static class Mathf {
 	public static float Clamp01(float v) { return v < 0f ? 0f : v > 1f ? 1f : v; }
 	public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
-	public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.121039E-44f); }
 }
 
 public static class Random {

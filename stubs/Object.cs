@@ -59,7 +59,6 @@ public class Object {
 	}
 
 	public static void Destroy(Object obj) { if (!IsNull(obj)) UnityPlayer.toDestroy.Add(obj); }
-	public static void Destroy(Object obj, float t) { Destroy(obj); }
 	public static void DestroyImmediate(Object obj) { UnityPlayer.DestroyNow(obj); }
 	public static void DontDestroyOnLoad(Object target) {
 		GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
@@ -88,7 +87,6 @@ public class GameObject : Object {
 	public GameObject gameObject { get { return this; } }
 	public bool activeSelf { get { return self; } }
 	public bool activeInHierarchy { get { return self && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
-	public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 	public void SetActive(bool value) {
 		if (self == value) return;
@@ -123,10 +121,6 @@ public class GameObject : Object {
 		foreach (Component c in components) if (!c.destroyed && c is T) list.Add((T)c);
 		return list.ToArray();
 	}
-	public T GetComponentInChildren<T>() where T : Component {
-		T[] all = GetComponentsInChildren<T>();
-		return all.Length > 0 ? all[0] : null;
-	}
 	public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 	public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component {
 		List<T> list = new List<T>();
@@ -145,10 +139,6 @@ public class GameObject : Object {
 			if (c is MonoBehaviour && !c.destroyed) received |= ((MonoBehaviour)c).Call(methodName, value);
 		if (!received && options == SendMessageOptions.RequireReceiver)
 			Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-	}
-	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-		SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		foreach (Transform child in trans) if (child.gameObject.activeInHierarchy) child.gameObject.BroadcastMessage(methodName, value, options);
 	}
 
 	// Curves are not played here, so sampling a clip leaves every animated value as it is.
@@ -174,11 +164,9 @@ public class Component : Object {
 	public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 	public Component GetComponent(Type type) { return go.GetComponent(type); }
 	public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
-	public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 	public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
 	public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
 	public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-	public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, value, options); }
 
 	public Animation animation { get { return go.animation; } }
 	public AudioSource audio { get { return go.audio; } }
@@ -214,8 +202,7 @@ public class MonoBehaviour : Behaviour {
 		MethodInfo m = Find(GetType(), methodName);
 		if (m == null) return false;
 		ParameterInfo[] ps = m.GetParameters();
-		object result = m.Invoke(this, ps.Length == 0 ? null : new object[] { value });
-		if (result is IEnumerator) StartCoroutine((IEnumerator)result);
+		m.Invoke(this, ps.Length == 0 ? null : new object[] { value });
 		return true;
 	}
 
@@ -230,14 +217,10 @@ public class MonoBehaviour : Behaviour {
 		return found;
 	}
 
-	// Coroutines run to their first yield only; the scripts here start none that yield.
-	public void StartCoroutine(IEnumerator routine) { routine.MoveNext(); }
-
 	public void Invoke(string methodName, float time) { UnityPlayer.invokes.Add(new UnityPlayer.Pending { target = this, method = methodName, due = Time.time + time, rate = -1 }); }
 	public void InvokeRepeating(string methodName, float time, float repeatRate) { UnityPlayer.invokes.Add(new UnityPlayer.Pending { target = this, method = methodName, due = Time.time + time, rate = repeatRate }); }
 	public void CancelInvoke() { UnityPlayer.invokes.RemoveAll(p => p.target == (object)this); }
 	public void CancelInvoke(string methodName) { UnityPlayer.invokes.RemoveAll(p => p.target == (object)this && p.method == methodName); }
-	public bool IsInvoking(string methodName) { return UnityPlayer.invokes.Exists(p => p.target == (object)this && p.method == methodName); }
 }
 
 public class Transform : Component, IEnumerable {
@@ -282,12 +265,9 @@ public class Transform : Component, IEnumerable {
 		get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
 		set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 	}
-	public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-	public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 	public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
-	public Vector3 forward { get { return rotation * Vector3.forward; } }
-	public Vector3 up { get { return rotation * Vector3.up; } }
-	public Vector3 right { get { return rotation * Vector3.right; } }
+
+	public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 
 	public Vector3 TransformPoint(Vector3 p) {
 		Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
@@ -298,8 +278,6 @@ public class Transform : Component, IEnumerable {
 		Vector3 v = Quaternion.Inverse(localRotation) * (local - localPosition);
 		return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 	}
-	public void Translate(Vector3 translation) { position += rotation * translation; }
-	public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 }
 
 public static class Time {
@@ -311,7 +289,7 @@ public static class Screen {
 	public static int width = 480, height = 800;
 }
 
-public enum KeyCode { None, Escape, Space, Return }
+public enum KeyCode { None, Escape }
 
 public static class Input {
 	internal static bool mouse, mouseLast;
@@ -319,7 +297,6 @@ public static class Input {
 	public static Vector3 mousePosition;
 	public static bool GetMouseButton(int button) { return button == 0 && mouse; }
 	public static bool GetMouseButtonDown(int button) { return button == 0 && mouse && !mouseLast; }
-	public static bool GetMouseButtonUp(int button) { return button == 0 && !mouse && mouseLast; }
 	public static bool GetKeyDown(KeyCode k) { return k != KeyCode.None && keyNow == k; }
 }
 
@@ -332,8 +309,6 @@ public class AsyncOperation {
 public static class Application {
 	public static int targetFrameRate = -1;
 	public static bool isPlaying { get { return true; } }
-	public static int loadedLevel;
-	public static void LoadLevel(int index) { UnityPlayer.LoadLevel(index); }
 	public static AsyncOperation LoadLevelAsync(int index) {
 		AsyncOperation op = new AsyncOperation { level = index };
 		UnityPlayer.loading.Add(op);
@@ -369,7 +344,6 @@ public static class UnityPlayer {
 
 	public static void LoadLevel(int index) {
 		foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null && !g.keep) DestroyNow(g);
-		Application.loadedLevel = index;
 		Build(levels[index]);
 	}
 
@@ -488,10 +462,6 @@ public static class UnityPlayer {
 	public static void SetMouse(Vector3 screenPos, bool down) { Input.mousePosition = screenPos; Input.mouse = down; }
 	public static void PressKey(KeyCode key) { Input.key = key; }
 	public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-
-	public static void Run(float seconds) {
-		for (int i = 0, n = Mathf.RoundToInt(seconds / FrameTime); i < n; i++) Step();
-	}
 
 	public static void Step() {
 		Time.frameCount++;

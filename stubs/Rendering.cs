@@ -101,8 +101,6 @@ public class TextMesh : Component {
 }
 
 public static class QualitySettings {
-	static int level = 2;
-	public static int GetQualityLevel() { return level; }
-	public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = index; }
+	public static int GetQualityLevel() { return 2; }
 }
 }

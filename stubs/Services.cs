@@ -6,39 +6,35 @@ using System.IO;
 
 namespace UnityEngine {
 
-// File: one "i|s <tab> key <tab> value" line per pref, key and value escaped.
+// File: one "i <tab> key <tab> value" line per (whole number) pref, key and value escaped.
 public static class PlayerPrefs {
 	public static string FilePath;
-	static Dictionary<string, object> prefs;
+	static Dictionary<string, int> prefs;
 
-	static Dictionary<string, object> Prefs {
+	static Dictionary<string, int> Prefs {
 		get {
 			if (prefs != null) return prefs;
-			prefs = new Dictionary<string, object>();
+			prefs = new Dictionary<string, int>();
 			if (FilePath != null && File.Exists(FilePath))
 				foreach (string line in File.ReadAllLines(FilePath)) {
 					string[] f = line.Split('\t');
 					if (f.Length != 3) continue;
 					string key = Uri.UnescapeDataString(f[1]), value = Uri.UnescapeDataString(f[2]);
 					int i;
-					if (f[0] == "s") prefs[key] = value;
-					else if (int.TryParse(value, out i)) prefs[key] = i;
+					if (f[0] == "i" && int.TryParse(value, out i)) prefs[key] = i;
 				}
 			return prefs;
 		}
 	}
 
-	public static int GetInt(string key, int defaultValue = 0) { object v; return Prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+	public static int GetInt(string key, int defaultValue = 0) { int v; return Prefs.TryGetValue(key, out v) ? v : defaultValue; }
 	public static void SetInt(string key, int value) { Prefs[key] = value; }
-	public static string GetString(string key, string defaultValue = "") { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-	public static void SetString(string key, string value) { Prefs[key] = value; }
-	public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 
 	public static void Save() {
 		if (FilePath == null) return;
 		List<string> lines = new List<string>();
-		foreach (KeyValuePair<string, object> p in Prefs)
-			lines.Add((p.Value is int ? "i" : "s") + "\t" + Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value.ToString()));
+		foreach (KeyValuePair<string, int> p in Prefs)
+			lines.Add("i\t" + Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value.ToString()));
 		File.WriteAllLines(FilePath, lines);
 	}
 
@@ -67,7 +63,6 @@ public static class Resources {
 public static class Debug {
 	static void Print(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
 	public static void Log(object message) { Print(message); }
-	public static void LogWarning(object message) { Print(message); }
 	public static void LogError(object message) { Print(message); }
 }
 
