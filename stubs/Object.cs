@@ -431,7 +431,7 @@ public static class UnityPlayer {
 				Component cc = (Component)map[c];
 				for (Type type = c.GetType(); type != typeof(Component); type = type.BaseType)
 					foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (c is MonoBehaviour ? f.IsPublic && !f.IsNotSerialized || f.IsDefined(typeof(SerializeField), false) : true)
+						if (c is MonoBehaviour ? f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(SerializeField), false) : true)
 							f.SetValue(cc, Remap(f.GetValue(c), map));
 				if (cc is MonoBehaviour) ((MonoBehaviour)cc).enabled = ((MonoBehaviour)c).enabled;
 				cc.OnCloned(c);
