@@ -40,6 +40,7 @@ public static class GameHost {
 		case "click":
 			GameObject target = GameObject.Find(line.Trim().Substring(6));
 			if (target == null) { output.WriteLine("no active object named " + line.Trim().Substring(6)); break; }
+			UnityPlayer.RunStarts();
 			target.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);

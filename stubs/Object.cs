@@ -463,6 +463,15 @@ public static class UnityPlayer {
 	public static void PressKey(KeyCode key) { Input.key = key; }
 	public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
+	// The Start pass for scripts newly active; the engine runs it before input events and Update.
+	public static void RunStarts() {
+		foreach (GameObject g in objects.ToArray())
+			foreach (Component c in g.components.ToArray()) {
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null && mb.awoken && !mb.started && mb.enabled && !mb.destroyed && g.activeInHierarchy) { mb.started = true; mb.Call("Start", null); }
+			}
+	}
+
 	public static void Step() {
 		Time.frameCount++;
 		Time.unscaledDeltaTime = FrameTime;
@@ -473,11 +482,7 @@ public static class UnityPlayer {
 		Input.key = KeyCode.None;
 
 		GameObject[] scene = objects.ToArray();
-		foreach (GameObject g in scene)
-			foreach (Component c in g.components.ToArray()) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && mb.awoken && !mb.started && mb.enabled && !mb.destroyed && g.activeInHierarchy) { mb.started = true; mb.Call("Start", null); }
-			}
+		RunStarts();
 		Send(scene, "Update");
 		foreach (Pending p in invokes.ToArray()) {
 			if (p.due > Time.time || !invokes.Contains(p)) continue;

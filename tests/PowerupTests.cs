@@ -33,8 +33,8 @@ public class PowerupTests {
 		string prefs;
 		using (Play p = new Play(FiveCoins)) {
 			Round(p);
-			Assert.True(Until(p, () => L.shakeCoinPool.activeObjects.Count > 0, 30f));
-			p.Do("click ShakeCoin(Clone)");
+			for (int frame = 0; frame < 1800 && L.shakeCoinPool.activeObjects.Count == 0; frame++) p.Do("wait 0.01");
+			p.Do("click ShakeCoin(Clone)");	// in the frame the coin shows up, before its Start
 			Assert.Contains("label CoinLabel: 5", p.Do("look"));
 			Assert.Contains("label CoinLabel: 6", p.Do("wait 1.5", "look"));
 			Assert.Empty(L.shakeCoinPool.activeObjects);
