@@ -393,7 +393,7 @@ public static class UnityPlayer {
 		if (ReferenceEquals(obj, null) || obj.destroyed) return;
 		if (obj is Component) {
 			Component c = (Component)obj;
-			if (c is MonoBehaviour && ((MonoBehaviour)c).awoken) c.SendMessage("OnDestroy", null, SendMessageOptions.DontRequireReceiver);
+			if (c is MonoBehaviour && ((MonoBehaviour)c).awoken) ((MonoBehaviour)c).Call("OnDestroy", null);
 			c.destroyed = true;
 			c.go.components.Remove(c);
 			invokes.RemoveAll(p => p.target == (object)c);
