@@ -60,6 +60,7 @@ public class BlurPlaneFadeInScript : MonoBehaviour
         }
         sign = 1f;
         time = 0.0f;
+        CancelInvoke("UpdateSelf");
         InvokeRepeating("UpdateSelf", 0.0f, updateRate);
         fadeInCompleteAction = null;
         gameObject.SetActive(true);

@@ -103,11 +103,11 @@ public class BonusCoinPanelScript : MonoBehaviour
     public int NumCoinsRequiredForBonusSpin()
     {
         int numCoinsRequiredForBonusSpinner = NumCoinsRequiredForBonusSpinner;
-        // Any owned TWO_COIN_SPINNER_COST upgrade makes a spin cost exactly 1 coin, whatever
+        // Any owned TWO_COIN_SPINNER_COST upgrade makes a spin cost exactly 2 coins, whatever
         // NumCoinsRequiredForBonusSpinner is.
         if (EncryptedPlayerPrefs.GetInt(DirectorScript.UPGRADES.TWO_COIN_SPINNER_COST.ToString(), 0) > 0)
         {
-            numCoinsRequiredForBonusSpinner = 1;
+            numCoinsRequiredForBonusSpinner = 2;
         }
         return numCoinsRequiredForBonusSpinner;
     }

@@ -62,7 +62,7 @@ public class BonusSpinnerPanelScript : MonoBehaviour
     {
         if (settingsSfxButtonScript.sfxEnabled)
         {
-            director.audio.PlayOneShot(startSound);
+            director.GetComponents<AudioSource>()[1].PlayOneShot(startSound);
         }
         startingSpinner = true;
         Invoke("RealBonusSpinnerStart", 0.7f);
@@ -262,7 +262,7 @@ public class BonusSpinnerPanelScript : MonoBehaviour
                         audio.Stop();
                         if (settingsSfxButtonScript.sfxEnabled)
                         {
-                            director.audio.PlayOneShot(endSound);
+                            director.GetComponents<AudioSource>()[1].PlayOneShot(endSound);
                         }
                     }
                     spriteSwitchTime += SpriteSwitchTimeIncreaseAmt;

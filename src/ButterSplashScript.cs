@@ -41,6 +41,7 @@ public class ButterSplashScript : MonoBehaviour
 		timeToLive = 0;
 		transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 723);
 		origPosition = transform.localPosition;
+		transform.localScale = origScale;
 		frame.alpha = 1;
 		label.alpha = 1;
 		// CancelInvoke comes first so that resetting a pooled instance does not stack a second

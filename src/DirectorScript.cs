@@ -406,7 +406,7 @@ public class DirectorScript : MonoBehaviour
 	public void PlayButterSfx()
 	{
 		if (settingsSfxButtonScript.sfxEnabled)
-			audio.PlayOneShot(butterSfx);
+			GetComponents<AudioSource>()[1].PlayOneShot(butterSfx);
 	}
 	
 	// Below or beside the popcorn camera's view and moving away from it.

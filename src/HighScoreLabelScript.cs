@@ -14,7 +14,7 @@ public class HighScoreLabelScript : MonoBehaviour {
 	//Bring highscore label into screen
 	public void Show()
 	{
-		animation.Play ();
 		gameObject.SetActive (true);
+		animation.Play ();
 	}
 }

@@ -56,10 +56,10 @@ public class IrisScript : MonoBehaviour {
 			gameObject.SetActive (false);
 		}
 		
-		// SmoothStep clamps its third argument to 0..1. With fringe 0.1 and max 1.5, a position of
-		// 0 or less gives radius -0.1, and 1 or more gives 1.5.
+		// The position is brought to 0..1 over its range for SmoothStep. With fringe 0.1 and max 1.5,
+		// a position of -0.1 gives radius -0.1, and 1.5 gives 1.5.
 		renderer.material.SetFloat("_IrisRadius", 
-			Mathf.SmoothStep(-irisFringeSize, maxIrisOpening, irisPosition));
+			Mathf.SmoothStep(-irisFringeSize, maxIrisOpening, (irisPosition + irisFringeSize) / (maxIrisOpening + irisFringeSize)));
 		
 
 	}

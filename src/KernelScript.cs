@@ -19,6 +19,7 @@ public class KernelScript : MonoBehaviour
 	
 	private Vector3 angVel;
 	private GameObject shadowPlane;
+	[SerializeField]
 	private GameObject[] indicatorPlanes;
 	private DirectorScript directorScript;
 	
@@ -50,6 +51,8 @@ public class KernelScript : MonoBehaviour
 		if (!Application.isPlaying)
 		{
 			// These are created only in edit mode, but Update reads them only when not playing.
+			// Those of an earlier Start are destroyed first, so they don't pile up in the scene.
+			if (indicatorPlanes != null) foreach (GameObject plane in indicatorPlanes) DestroyImmediate(plane);
 			indicatorPlanes = new GameObject[20];
 			
 			GameObject objectToInstantiate = Resources.Load("Prefabs/IndicatorPlane") as GameObject;
@@ -151,7 +154,7 @@ public class KernelScript : MonoBehaviour
 			// Play pop sfx
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
-				directorScript.audio.PlayOneShot(directorScript.popSoundEffects[Random.Range(0, directorScript.popSoundEffects.Length)]);
+				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(directorScript.popSoundEffects[Random.Range(0, directorScript.popSoundEffects.Length)]);
 			}
 			
 			directorScript.scorePanelScript.AddPoints(directorScript.PopKernelPoints);
@@ -169,7 +172,7 @@ public class KernelScript : MonoBehaviour
 			// Play burnt kernel sound
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
-				directorScript.audio.PlayOneShot(directorScript.burntKernelSfx);
+				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(directorScript.burntKernelSfx);
 			}
 			
 			directorScript.gameCenterManagerScript.ReportAchievement(GameCenterManagerScript.Achievements.BURNER, 100);
@@ -187,7 +190,7 @@ public class KernelScript : MonoBehaviour
 
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
-				directorScript.audio.PlayOneShot(directorScript.laserGunPower);
+				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(directorScript.laserGunPower);
 			}
 			
 			//figure out which side laser (below screen) is closest
@@ -212,7 +215,7 @@ public class KernelScript : MonoBehaviour
 
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
-				directorScript.audio.PlayOneShot(directorScript.laserGunLaseSfx[Random.Range(0, directorScript.laserGunLaseSfx.Length)]);
+				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(directorScript.laserGunLaseSfx[Random.Range(0, directorScript.laserGunLaseSfx.Length)]);
 			}
 		}
 
@@ -227,8 +230,9 @@ public class KernelScript : MonoBehaviour
 			Vector3 dir = (transform.position - laserOrigin).normalized;
 			float cosTheta = Vector3.Dot(dir, new Vector3(0, -1, 0));
 			// This is the angle between the beam and straight down. Acos gives only 0 to 180
-			// degrees, so it does not say which side the beam is on.
+			// degrees, so the side the beam is on gives its sign.
 			float Theta = Mathf.Acos(cosTheta);
+			if (dir.x < 0) Theta = -Theta;
 
 			laserBeam.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, Theta*(180/Mathf.PI)));
 		}
@@ -278,7 +282,7 @@ public class KernelScript : MonoBehaviour
 				{
 					// Steps the physics 8 times between planes, so each plane marks 8 fixed steps
 					// further along the path, and each plane is 10% smaller than the one before.
-					vel += (vel*rigidbody.drag +  Physics.gravity)*Time.fixedDeltaTime;
+					vel += (-vel*rigidbody.drag +  Physics.gravity)*Time.fixedDeltaTime;
 					pos += vel*Time.fixedDeltaTime;
 				}
 				scale *= 0.9f;

@@ -71,7 +71,7 @@ public class MicrowaveScript : MonoBehaviour {
 			audio.Stop();
 			
 			if(directorScript.settingsSfxButtonScript.sfxEnabled){
-				directorScript.audio.PlayOneShot(endGameSfx);
+				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(endGameSfx);
 			}
 		}
 	}
@@ -105,10 +105,10 @@ public class MicrowaveScript : MonoBehaviour {
 	
 	/// <summary>
 	/// The unpopped bag is destroyed and a fresh one loaded each time, while the popped bag is a
-	/// scene object that is reused and renamed so Find("popcornBag_after") can locate it.
+	/// scene object that is reused, never destroyed, and renamed so Find("popcornBag_after") can locate it.
 	/// </summary>
 	void SwitchPopcornBag(bool popped){
-		if(popcornBag != null){
+		if(popcornBag != null && popcornBag != popcornBagAfter){
 			DestroyImmediate(popcornBag);
 		}
 		if(popped){

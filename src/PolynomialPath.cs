@@ -100,8 +100,8 @@ public class PolynomialPath {
 		// back keeps the depth.
 		pBetween = popcornCamera.WorldToViewportPoint(pBetween);
 		
-		pBetween.x = Mathf.Clamp(pBetween.x, -0.9f, 0.9f);
-		pBetween.y = Mathf.Clamp(pBetween.y, -0.9f, 0.9f);
+		pBetween.x = Mathf.Clamp(pBetween.x, 0.1f, 0.9f);
+		pBetween.y = Mathf.Clamp(pBetween.y, 0.1f, 0.9f);
 		
 		fitPointWithinViewport(pBetween);
 		

@@ -87,6 +87,8 @@ public class PopcornShakeBagScript : MonoBehaviour {
 		
 		directorScript = GameObject.Find("Director").GetComponent<DirectorScript>();
 		shakeModeDuration = 5.0f;//Seconds to shake for.
+		scoreAdditionDelay = 1.0f;
+		timeNotShaking = 0;
 		
 				
 		pointsNotFinishedTotaling = false;

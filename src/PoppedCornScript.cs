@@ -123,8 +123,9 @@ public class PoppedCornScript : MonoBehaviour {
 			directorScript.kernelLauncherScript.StartButterTutorial();
 		}
 		
-		// Extra downward force each frame on top of normal physics gravity, scaled by mass.
-		rigidbody.AddForce(new Vector3(0, -rigidbody.mass * AddedGravity, 0));
+		// Extra downward pull on top of normal physics gravity, scaled by mass: an impulse for this
+		// frame's time, so it is the same at any frame rate.
+		rigidbody.AddForce(new Vector3(0, -rigidbody.mass * AddedGravity, 0) * Time.deltaTime, ForceMode.Impulse);
 		
 		if(path != null)
 		{

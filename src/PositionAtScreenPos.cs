@@ -19,8 +19,8 @@ public class PositionAtScreenPos : MonoBehaviour {
 		// covers 10% per frame.
 		transform.position += delta * movementSpeed;
 		
-		// Disables the panel once within two speed units of its off-screen spot.
-		if ( Vector3.Distance( transform.position, nguiCamera.ViewportToWorldPoint( offScreenPosition ) ) < movementSpeed * 2.0f ) {
+		// Disables the panel once within two speed units of its off-screen spot, when moving there.
+		if ( targetScreenPos == offScreenPosition && Vector3.Distance( transform.position, nguiCamera.ViewportToWorldPoint( offScreenPosition ) ) < movementSpeed * 2.0f ) {
 			gameObject.SetActive( false );
 		}
 	}

@@ -77,7 +77,7 @@ public class ShakeCoinScript : MonoBehaviour
 
 				if( directorScript.settingsSfxButtonScript.sfxEnabled )
 				{
-					directorScript.audio.PlayOneShot( directorScript.shakeCoinSfx );
+					directorScript.GetComponents<AudioSource>()[1].PlayOneShot( directorScript.shakeCoinSfx );
 				}
 
 				clicked = true;

@@ -125,6 +125,7 @@ public class ShopPanelScript : MonoBehaviour
 			if(shopType != ShopType.NONE)
 			{
 				coinPurchaseScrollPanel.gameObject.SetActive(false);
+				upgradePurchaseScrollPanel.gameObject.SetActive(false);
 				powerupScrollPanel.gameObject.SetActive(false);
 				settingsScrollPanel.gameObject.SetActive(false);
 				coinDisplay.SetActive(false);

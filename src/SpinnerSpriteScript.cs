@@ -61,8 +61,8 @@ public class SpinnerSpriteScript : MonoBehaviour {
 			pointsLabel.text = "" + points;
 			nameLabel.text = achievement.displayName;
 			
-			animation.Play();
 			this.gameObject.SetActive(true);
+			animation.Play();
 		}
 		bonusShown = true;
 		

@@ -27,9 +27,9 @@ public class WallColorOverlayScript : MonoBehaviour {
 	public void PlayRiskyFlash(){
 		renderer.material.color = new Color(0, 1, 0, 0);
 		
-		animation.Play("RedFadeInAnimation");
-		
 		gameObject.SetActive(true);
+		
+		animation.Play("RedFadeInAnimation");
 	}
 	
 	void Update(){

@@ -45,13 +45,38 @@ public class MenuAndBagTests {
 			seen = p.Do("click Microwave", "wait 5", "look");
 			Assert.Contains("sprite PauseButton: pause", seen);
 			Assert.Contains("text MicrowaveTimerText: 0:2", seen);
+
+			// Back to the menu from the bag's shake; the next round ends with the bag again.
+			Assert.Contains("text ShakePopcornText: 0", p.Do("wait 30", "look"));
+			p.Do("click PauseButton", "wait 1", "click QuitToMenuButton", "wait 5", "click PopupCancelButton", "wait 1", "click Microwave", "wait 35");
+			Assert.True(D.microwaveScript.popcornBagAfter.activeSelf);
+			Assert.Contains("text ShakePopcornText: 0", p.Do("look"));
+		}
+	}
+
+	[Fact]
+	public void MenuButtonsHiddenAtTheirOffScreenSpotMoveBackIn() {
+		using (Play p = new Play()) {
+			p.Do("wait 2");
+			PositionAtScreenPos s = D.mainCameraScript.positionAtLocationScripts[0];
+			s.transform.position = D.nguiCamera.ViewportToWorldPoint(s.offScreenPosition) + s.localPosOffset;
+			s.gameObject.SetActive(false);
+			D.mainCameraScript.MoveMainMenuButtonsIntoPosition(true);
+			Assert.Contains("CoinsButton", p.Do("wait 2", "look"));
 		}
 	}
 
 	[Fact]
 	public void Job10_ShakingTheBagCountsIntoTheScore() {
 		using (Play p = new Play()) {
-			string seen = p.Do("wait 2", "click Microwave", "wait 35", "look");
+			p.Do("wait 2", "click Microwave", "wait 25");
+			BlurPlaneFadeInScript blur = D.microwaveScript.popcornBagAfter.GetComponent<PopcornShakeBagScript>().blurPlaneFadeInScript;
+			float waited = 0f;
+			for (; waited < 10f && !blur.gameObject.activeSelf; waited += 0.01f) p.Do("wait 0.01");
+			// The blur fades in over half a second: 0.2 s in it is still short of full (0.7).
+			p.Do("wait 0.2");
+			Assert.True(blur.renderer.material.GetFloat("_MainTexAmt") < 0.5f);
+			string seen = p.Do("wait " + (9.8f - waited), "look");
 			Assert.DoesNotContain("label ScoreLabel", seen);
 			Assert.Contains("text ShakePopcornText: 0", seen);
 			Assert.True(D.microwaveScript.popcornBagAfter.activeSelf);

@@ -31,10 +31,13 @@ public class PowerupTests {
 	[Fact]
 	public void Job6_TappedCoinFliesToCounterAndIsKept() {
 		string prefs;
-		using (Play p = new Play(FiveCoins)) {
+		using (Play p = new Play(FiveCoins + "\ni\tNotFirstAppOpen\t1\ni\tMUSIC\t0\ni\tSFX\t1")) {
 			Round(p);
 			for (int frame = 0; frame < 1800 && L.shakeCoinPool.activeObjects.Count == 0; frame++) p.Do("wait 0.01");
+			AudioSource sfx = D.GetComponents<AudioSource>()[1];
+			Assert.False(sfx.isPlaying);
 			p.Do("click ShakeCoin(Clone)");	// in the frame the coin shows up, before its Start
+			Assert.True(sfx.isPlaying);	// on the effects channel, heard with the music off
 			Assert.Contains("label CoinLabel: 5", p.Do("look"));
 			Assert.Contains("label CoinLabel: 6", p.Do("wait 1.5", "look"));
 			Assert.Empty(L.shakeCoinPool.activeObjects);
@@ -101,6 +104,11 @@ public class PowerupTests {
 			case "laser":
 				Assert.True(Until(p, () => L.kernelBeingLased != null, duration - 1f));
 				GameObject burnt = L.kernelBeingLased;
+				p.Do("wait 0.05");
+				Vector3 lasedAt = burnt.transform.position, o1 = L.laserOrigin1.position, o2 = L.laserOrigin2.position;
+				Vector3 origin = Vector3.Distance(lasedAt, o1) > Vector3.Distance(lasedAt, o2) ? o2 : o1;
+				Quaternion beam = GameObject.Find("wave billboard 11(Clone)").transform.rotation;
+				Assert.True(Vector3.Dot(beam * Vector3.down, (lasedAt - origin).normalized) > 0.99f);
 				p.Do("wait 1");
 				Assert.False(burnt.activeSelf);
 				Assert.NotEmpty(L.shakeCoinPool.activeObjects);

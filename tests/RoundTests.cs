@@ -138,6 +138,7 @@ public class RoundTests {
 			p.Do("wait 2", "click Microwave", "wait 2");
 			Vector3 at = D.kernelLauncherScript.transform.position + Vector3.up * 8;
 			D.AddButterSplash(at);
+			Vector3 scale = ((GameObject)D.butterSplashPool.activeObjects[0]).transform.localScale;
 			D.AddButterSplash(at);
 			// The launcher lets the splash go when a group launches; the next butter starts another.
 			D.DisassociateCurrentButterSplash();
@@ -149,6 +150,9 @@ public class RoundTests {
 			p.Do("wait 3");
 			Assert.Empty(D.butterSplashPool.activeObjects);
 			Assert.Equal(before + 3, D.scorePanelScript.GetCurrentPoints());
+			// A faded splash comes back from the pool at its own size.
+			D.AddButterSplash(at);
+			Assert.True(scale == ((GameObject)D.butterSplashPool.activeObjects[0]).transform.localScale);
 		}
 	}
 

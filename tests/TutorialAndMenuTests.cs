@@ -138,11 +138,12 @@ public class TutorialAndMenuTests {
 			}
 			seen = p.Do("click PowerupsButton", "wait 1", "look", "click ShopPanelCloseButton", "wait 1");
 			Assert.Contains("sprite ShopPanelTitle: shop_title_powerups", seen);
+			Assert.False(GameObject.Find("PowerupsButton").GetComponent<ShopMenuButtonScript>().shopPanelScript.upgradePurchaseScrollPanel.gameObject.activeSelf);
 
-			// The upgrades: a 50 s round, a spin for one coin, power-ups 30% longer (the magnet: 19.5 s, not 15 s).
+			// The upgrades: a 50 s round, a spin for two coins, power-ups 30% longer (the magnet: 19.5 s, not 15 s).
 			seen = p.Do("click Microwave", "wait 3", "look", "click ActivateSpinnerButton", "wait 5", "look");
 			Assert.Contains("text MicrowaveTimerText: 0:4", seen);
-			Assert.Contains("label CoinLabel: 49", seen);
+			Assert.Contains("label CoinLabel: 48", seen);
 			Assert.Contains("sprite PowerupIconSprite: game_powerup_magnet", seen);
 			Assert.Contains("sprite PowerupIconSprite: game_powerup_magnet", p.Do("wait 17", "look"));
 			Assert.DoesNotContain("PowerupIconSprite", p.Do("wait 3", "look"));
