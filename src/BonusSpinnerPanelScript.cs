@@ -62,7 +62,7 @@ public class BonusSpinnerPanelScript : MonoBehaviour
     {
         if (settingsSfxButtonScript.sfxEnabled)
         {
-            director.GetComponents<AudioSource>()[1].PlayOneShot(startSound);
+            director.sfxAudio.PlayOneShot(startSound);
         }
         startingSpinner = true;
         Invoke("RealBonusSpinnerStart", 0.7f);
@@ -262,7 +262,7 @@ public class BonusSpinnerPanelScript : MonoBehaviour
                         audio.Stop();
                         if (settingsSfxButtonScript.sfxEnabled)
                         {
-                            director.GetComponents<AudioSource>()[1].PlayOneShot(endSound);
+                            director.sfxAudio.PlayOneShot(endSound);
                         }
                     }
                     spriteSwitchTime += SpriteSwitchTimeIncreaseAmt;

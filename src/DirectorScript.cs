@@ -83,6 +83,9 @@ public class DirectorScript : MonoBehaviour
 	public AudioClip newHighScoreClip;
 	public AudioClip gameOverBonusClip;
 	public AudioClip butterSfx;
+	// The effects channel: the second AudioSource, whose volume the SFX setting sets (the first is music).
+	[HideInInspector]
+	public AudioSource sfxAudio;
 	public AudioHighPassFilter mainMenuHighPassFilter;
 	public float MenuCutoffFreq;
 	public float menuMusicVolume;
@@ -107,6 +110,7 @@ public class DirectorScript : MonoBehaviour
 	{
 		instance = this;
 		Application.targetFrameRate = 60;
+		sfxAudio = GetComponents<AudioSource>()[1];
 		
 		KernelAddToQueueParticlePool = new GameObjectPool(KernelAddToQueueParticles, 10);
 		KernelPopParticlePool = new GameObjectPool(KernelPopParticles, 20);
@@ -406,7 +410,7 @@ public class DirectorScript : MonoBehaviour
 	public void PlayButterSfx()
 	{
 		if (settingsSfxButtonScript.sfxEnabled)
-			GetComponents<AudioSource>()[1].PlayOneShot(butterSfx);
+			sfxAudio.PlayOneShot(butterSfx);
 	}
 	
 	// Below or beside the popcorn camera's view and moving away from it.

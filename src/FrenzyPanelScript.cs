@@ -21,7 +21,7 @@ public class FrenzyPanelScript : MonoBehaviour
 		{
 			animation.Play();
 			if (director.settingsSfxButtonScript.sfxEnabled)
-				director.GetComponents<AudioSource>()[1].PlayOneShot(director.startFrenzyClip);
+				director.sfxAudio.PlayOneShot(director.startFrenzyClip);
 		}
 		else
 		{

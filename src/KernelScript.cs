@@ -154,7 +154,7 @@ public class KernelScript : MonoBehaviour
 			// Play pop sfx
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
-				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(directorScript.popSoundEffects[Random.Range(0, directorScript.popSoundEffects.Length)]);
+				directorScript.sfxAudio.PlayOneShot(directorScript.popSoundEffects[Random.Range(0, directorScript.popSoundEffects.Length)]);
 			}
 			
 			directorScript.scorePanelScript.AddPoints(directorScript.PopKernelPoints);
@@ -172,7 +172,7 @@ public class KernelScript : MonoBehaviour
 			// Play burnt kernel sound
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
-				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(directorScript.burntKernelSfx);
+				directorScript.sfxAudio.PlayOneShot(directorScript.burntKernelSfx);
 			}
 			
 			directorScript.gameCenterManagerScript.ReportAchievement(GameCenterManagerScript.Achievements.BURNER, 100);
@@ -190,7 +190,7 @@ public class KernelScript : MonoBehaviour
 
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
-				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(directorScript.laserGunPower);
+				directorScript.sfxAudio.PlayOneShot(directorScript.laserGunPower);
 			}
 			
 			//figure out which side laser (below screen) is closest
@@ -215,7 +215,7 @@ public class KernelScript : MonoBehaviour
 
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
-				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(directorScript.laserGunLaseSfx[Random.Range(0, directorScript.laserGunLaseSfx.Length)]);
+				directorScript.sfxAudio.PlayOneShot(directorScript.laserGunLaseSfx[Random.Range(0, directorScript.laserGunLaseSfx.Length)]);
 			}
 		}
 

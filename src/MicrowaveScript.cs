@@ -71,7 +71,7 @@ public class MicrowaveScript : MonoBehaviour {
 			audio.Stop();
 			
 			if(directorScript.settingsSfxButtonScript.sfxEnabled){
-				directorScript.GetComponents<AudioSource>()[1].PlayOneShot(endGameSfx);
+				directorScript.sfxAudio.PlayOneShot(endGameSfx);
 			}
 		}
 	}

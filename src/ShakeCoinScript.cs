@@ -77,7 +77,7 @@ public class ShakeCoinScript : MonoBehaviour
 
 				if( directorScript.settingsSfxButtonScript.sfxEnabled )
 				{
-					directorScript.GetComponents<AudioSource>()[1].PlayOneShot( directorScript.shakeCoinSfx );
+					directorScript.sfxAudio.PlayOneShot( directorScript.shakeCoinSfx );
 				}
 
 				clicked = true;

@@ -58,7 +58,7 @@ public class PowerupPanelScript : MonoBehaviour {
 		case "game_powerup_laser":
 			AudioClip laserZapSound = (AudioClip)Resources.Load( "Audio/sfx_menu_powerup_lazergun" );
 			if ( directorScript.settingsSfxButtonScript.sfxEnabled ) {
-				directorScript.GetComponents<AudioSource>()[1].PlayOneShot( laserZapSound );
+				directorScript.sfxAudio.PlayOneShot( laserZapSound );
 			}
 			break;			
 		case "game_powerup_finger":
@@ -68,7 +68,7 @@ public class PowerupPanelScript : MonoBehaviour {
 			directorScript.scorePanelScript.Enablex2Score();
 			AudioClip x2Sound = (AudioClip)Resources.Load( "Audio/sfx_menu_powerup_2x" );
 			if ( directorScript.settingsSfxButtonScript.sfxEnabled ) {
-				directorScript.GetComponents<AudioSource>()[1].PlayOneShot( x2Sound );
+				directorScript.sfxAudio.PlayOneShot( x2Sound );
 			}
 			break;			
 		case "game_powerup_slowmotion":
