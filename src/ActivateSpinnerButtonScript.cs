@@ -3,7 +3,7 @@ using UnityEngine;
 public class ActivateSpinnerButtonScript : MonoBehaviour {
 	
 	DirectorScript director;
-	SpringPosition sp;
+	SpringPosition springPosition;
 	public UISprite imageButtonBg;
 	public GameObject glow;
 	

@@ -56,29 +56,29 @@ public class BonusCoinPanelScript : MonoBehaviour
         Vector2 effectiveNgUiScreenSize = directorScript.GetEffectiveNGUIScreenSize();
         // Half the NGUI screen size with y negated gives the bottom-right corner relative to a
         // centred UI root.
-        Vector2 position = new Vector2(effectiveNgUiScreenSize.x / 2f, effectiveNgUiScreenSize.y / 2f);
-        Vector2 vec2 = cornerOffset;
-        vec2.y *= -1f;
-        position.y *= -1f;
+        Vector2 bottomRightScreenCorner = new Vector2(effectiveNgUiScreenSize.x / 2f, effectiveNgUiScreenSize.y / 2f);
+        Vector2 flippedCornerOffset = cornerOffset;
+        flippedCornerOffset.y *= -1f;
+        bottomRightScreenCorner.y *= -1f;
         if (moveIntoPos)
         {
-            sp.target = GetOnScreenPosition(position);
+            sp.target = GetOnScreenPosition(bottomRightScreenCorner);
             transform.localScale = origScale;
         }
         else
         {
             // Moving out sends the target below the on-screen spot by three times the corner
             // offset's y.
-            sp.target = GetOnScreenPosition(position) - new Vector2(0.0f, 1f)*vec2.y*3f;
+            sp.target = GetOnScreenPosition(bottomRightScreenCorner) - Vector2.up*flippedCornerOffset.y*3f;
         }
         sp.enabled = true;
     }
 
     private Vector2 GetOnScreenPosition(Vector2 bottomRightScreenCorner)
     {
-        Vector2 vec2 = cornerOffset;
-        vec2.y *= -1f;
-        return bottomRightScreenCorner + vec2;
+        Vector2 flippedCornerOffset = cornerOffset;
+        flippedCornerOffset.y *= -1f;
+        return bottomRightScreenCorner + flippedCornerOffset;
     }
 
     public Vector3 GetCoinSpriteOnScreenPosition()
@@ -90,14 +90,14 @@ public class BonusCoinPanelScript : MonoBehaviour
     {
         Vector2 effectiveNgUiScreenSize = directorScript.GetEffectiveNGUIScreenSize();
         Vector2 bottomRightScreenCorner = new Vector2(effectiveNgUiScreenSize.x/2f, -effectiveNgUiScreenSize.y/2f);
-        Vector2 vector = new Vector2(coinSprite.transform.localPosition.x, coinSprite.transform.localPosition.y);
-        vector.Scale(transform.localScale);
-        Vector2 vec2 = vector + GetOnScreenPosition(bottomRightScreenCorner);
-        Vector3 vector3 = new Vector3(vec2.x, vec2.y, sp.target.z);
+        Vector2 spriteOffset = new Vector2(coinSprite.transform.localPosition.x, coinSprite.transform.localPosition.y);
+        spriteOffset.Scale(transform.localScale);
+        Vector2 panelPosition = spriteOffset + GetOnScreenPosition(bottomRightScreenCorner);
+        Vector3 coinSpritePosition = new Vector3(panelPosition.x, panelPosition.y, sp.target.z);
         // The panel-local position is scaled by the UI root's scale to give world units for
         // WorldToViewportPoint.
-        vector3.Scale(directorScript.UIRoot2D.gameObject.transform.localScale);
-        return vector3;
+        coinSpritePosition.Scale(directorScript.UIRoot2D.gameObject.transform.localScale);
+        return coinSpritePosition;
     }
 
     public int NumCoinsRequiredForBonusSpin()
@@ -114,20 +114,15 @@ public class BonusCoinPanelScript : MonoBehaviour
 
     public bool SufficentCoinsForBonusSpin()
     {
-        int num = NumCoinsRequiredForBonusSpin();
-        if (numCoins >= num)
-        {
-            return true;
-        }
-        return false;
+        int coinsRequired = NumCoinsRequiredForBonusSpin();
+        return numCoins >= coinsRequired;
     }
 
     public bool CheckAndRemoveCoinsForSpin()
     {
         if (SufficentCoinsForBonusSpin())
         {
-            int num = NumCoinsRequiredForBonusSpin();
-            RemoveCoins(num);
+            RemoveCoins(NumCoinsRequiredForBonusSpin());
             label.text = string.Empty + numCoins;
             PositionCoinSprite(label, coinSprite);
             if (SufficentCoinsForBonusSpin())
@@ -164,30 +159,30 @@ public class BonusCoinPanelScript : MonoBehaviour
         Vector3 viewPos = directorScript.nguiCamera.camera.WorldToViewportPoint(GetCoinSpritePosition());
         viewPos.z = 1f;
         Vector3 worldPos = directorScript.popcornCamera.ViewportToWorldPoint(viewPos);
-        GameObject gameObject = directorScript.KernelAddToQueueParticlePool.GetObject();
-        gameObject.transform.position = worldPos;
-        gameObject.GetComponent<ConnectCornParticleScript>().Reset();
+        GameObject particle = directorScript.KernelAddToQueueParticlePool.GetObject();
+        particle.transform.position = worldPos;
+        particle.GetComponent<ConnectCornParticleScript>().Reset();
         // Progress is based on the lifetime total plus one, not on numCoinsIn, so for example 75
         // collected gives 50% of KA_CHING_150.
-        int num = EncryptedPlayerPrefs.GetInt("TotalCoinsCollected", 0) + 1;
-        GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.KA_CHING_150, (int) (num/150f*100f));
-        GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.KA_CHING_300, (int) (num/300f*100f));
-        GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.KA_CHING_600, (int) (num/600f*100f));
-        EncryptedPlayerPrefs.SetInt("TotalCoinsCollected", num);
+        int totalCoinsCollected = EncryptedPlayerPrefs.GetInt("TotalCoinsCollected", 0) + 1;
+        GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.KA_CHING_150, (int) (totalCoinsCollected/150f*100f));
+        GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.KA_CHING_300, (int) (totalCoinsCollected/300f*100f));
+        GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.KA_CHING_600, (int) (totalCoinsCollected/600f*100f));
+        EncryptedPlayerPrefs.SetInt("TotalCoinsCollected", totalCoinsCollected);
     }
 
     public bool RemoveCoins(int coinsToRemove)
     {
-        bool flag = false;
+        bool removed = false;
         if (coinsToRemove <= numCoins)
         {
             numCoins -= coinsToRemove;
-            flag = true;
+            removed = true;
         }
         // The balance is saved even when the removal is refused, leaving the stored value
         // unchanged.
         EncryptedPlayerPrefs.SetInt("NumCoins", numCoins);
         PlayerPrefs.Save();
-        return flag;
+        return removed;
     }
 }

@@ -96,10 +96,10 @@ public class BonusSpinnerPanelScript : MonoBehaviour
     public bool ActivateSpinner()
     {
         // In the spinner tutorial step the wheel spins without checking or taking coins.
-        bool flag = director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.ShowSpinnerTutorialText;
+        bool inSpinnerTutorial = director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.ShowSpinnerTutorialText;
         // Coins are taken only after every other condition passes, because the && chain
         // short-circuits, so a refused spin never costs coins.
-        if (flag || !bonusRollStarted && !startingSpinner && (director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.TutorialFinished && director.bonusCoinPanelScript.CheckAndRemoveCoinsForSpin()))
+        if (inSpinnerTutorial || !bonusRollStarted && !startingSpinner && (director.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.TutorialFinished && director.bonusCoinPanelScript.CheckAndRemoveCoinsForSpin()))
         {
             KickOffSpinner();
             return true;
@@ -140,7 +140,7 @@ public class BonusSpinnerPanelScript : MonoBehaviour
         CancelInvoke();
         // A scale of 2 or more marks the backdrop as already fully scaled up; only a smaller,
         // visible backdrop gets the scale-down animation.
-        if ((alphaBg.transform.localScale.x < 2f && alphaBg.activeSelf))
+        if (alphaBg.transform.localScale.x < 2f && alphaBg.activeSelf)
         {
             animation.Play("GameOverScaleDown");
         }
@@ -178,14 +178,14 @@ public class BonusSpinnerPanelScript : MonoBehaviour
             MoveIntoPosition(false);
             moveOutInXSeconds = float.MaxValue;
         }
-        // While gameOverZoomStartTime is float.MaxValue, f is hugely negative and the zoom is
-        // skipped.
-        float f = (director.pausePanelScript.GetTime() - gameOverZoomStartTime) / gameOverZoomDuration;
-        if (f > 0.0f)
+        // While gameOverZoomStartTime is float.MaxValue, zoomProgress is hugely negative and the
+        // zoom is skipped.
+        float zoomProgress = (director.pausePanelScript.GetTime() - gameOverZoomStartTime) / gameOverZoomDuration;
+        if (zoomProgress > 0.0f)
         {
-            f = Mathf.SmoothStep(0, 1, Mathf.Clamp01(f));
-            transform.localScale = origScale * (f * gameOverZoomScale);
-            transform.localPosition = gameOverZoomStartPosition + gameOverZoomOffset * f;
+            zoomProgress = Mathf.SmoothStep(0, 1, Mathf.Clamp01(zoomProgress));
+            transform.localScale = origScale * (zoomProgress * gameOverZoomScale);
+            transform.localPosition = gameOverZoomStartPosition + gameOverZoomOffset * zoomProgress;
         }
         if (director.pausePanelScript.GetTime() > awardBonusTime)
         {
@@ -277,36 +277,36 @@ public class BonusSpinnerPanelScript : MonoBehaviour
 
     private void SpawnBonusPopcornScore(int points)
     {
-        Camera camera = director.nguiCamera.camera;
+        Camera nguiCamera = director.nguiCamera.camera;
         Vector3 position = transform.position;
         position.z = 1f;
         // Converts the panel's position from the NGUI camera to the popcorn camera through screen
         // space, so the flying score starts where the wheel appears.
-        Vector3 worldPoint = director.popcornCamera.ScreenToWorldPoint(camera.WorldToScreenPoint(position));
-        PoppedCornScript component = ((GameObject) Instantiate(director.FlyingPopcornPrefab, worldPoint, transform.localRotation)).GetComponent<PoppedCornScript>();
-        component.SetFlyingPoints(points, false);
-        component.FlyToScoreSpeed = 5f;
+        Vector3 worldPoint = director.popcornCamera.ScreenToWorldPoint(nguiCamera.WorldToScreenPoint(position));
+        PoppedCornScript flyingPopcorn = ((GameObject) Instantiate(director.FlyingPopcornPrefab, worldPoint, transform.localRotation)).GetComponent<PoppedCornScript>();
+        flyingPopcorn.SetFlyingPoints(points, false);
+        flyingPopcorn.FlyToScoreSpeed = 5f;
     }
 
     private void SpawnBonusTimeIndicator()
     {
-        Camera camera = director.nguiCamera.camera;
+        Camera nguiCamera = director.nguiCamera.camera;
         Vector3 position = transform.position;
         position.z = 1f;
-        Vector3 worldPoint = director.popcornCamera.ScreenToWorldPoint(camera.WorldToScreenPoint(position));
+        Vector3 worldPoint = director.popcornCamera.ScreenToWorldPoint(nguiCamera.WorldToScreenPoint(position));
         // Target is the microwave timer text converted the same way; its z is matched to the start
         // so the indicator flies in one plane.
-        Vector3 viewPos = director.popcornCamera.ScreenToWorldPoint(director.mainCameraScript.camera.WorldToScreenPoint(director.kernelLauncherScript.microwaveTimerText.transform.position));
-        viewPos.z = worldPoint.z;
-        TenSecFlyingIndicatorScript component = ((GameObject) Instantiate(tenSecFlyingPrefab, worldPoint, tenSecFlyingPrefab.transform.localRotation)).GetComponent<TenSecFlyingIndicatorScript>();
-        component.FlyToLocation(viewPos);
+        Vector3 target = director.popcornCamera.ScreenToWorldPoint(director.mainCameraScript.camera.WorldToScreenPoint(director.kernelLauncherScript.microwaveTimerText.transform.position));
+        target.z = worldPoint.z;
+        TenSecFlyingIndicatorScript indicator = ((GameObject) Instantiate(tenSecFlyingPrefab, worldPoint, tenSecFlyingPrefab.transform.localRotation)).GetComponent<TenSecFlyingIndicatorScript>();
+        indicator.FlyToLocation(target);
     }
 
     private void AwardBonus()
     {
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        dictionary.Add("SpinnerBonus", spinnerSprites[activeSprite].spriteName);
-        FlurryAndroid.logEvent("SpinnerUsed", dictionary, false);
+        Dictionary<string, string> spinnerInfo = new Dictionary<string, string>();
+        spinnerInfo.Add("SpinnerBonus", spinnerSprites[activeSprite].spriteName);
+        FlurryAndroid.logEvent("SpinnerUsed", spinnerInfo, false);
         // Cases match sprite names; a sprite whose name is not listed awards nothing, though the
         // event has already been logged.
         switch (spinnerSprites[activeSprite].spriteName)

@@ -46,9 +46,9 @@ public class SpinnerTutorialTextScript : MonoBehaviour
 			pauseTime = float.MaxValue;
 
 			// Turn the Spinner into position
-			Vector3 pos = director.activateSpinnerButtonScript.transform.parent.localPosition;
-			pos.z = -200;
-			director.activateSpinnerButtonScript.transform.parent.localPosition = pos;
+			Vector3 spinnerPosition = director.activateSpinnerButtonScript.transform.parent.localPosition;
+			spinnerPosition.z = -200;
+			director.activateSpinnerButtonScript.transform.parent.localPosition = spinnerPosition;
 			director.activateSpinnerButtonScript.EnableButton( true );
 		}
 
