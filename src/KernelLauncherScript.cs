@@ -434,10 +434,10 @@ public class KernelLauncherScript : MonoBehaviour {
 		// Only one kernel is lased at a time: the first burnt one in the active list.
 		if ( kernelBeingLased == null ) {
 			foreach (GameObject kernelObject in kernelsIn ) {
-				KernelScript ks = kernelObject.GetComponent<KernelScript>();				
-				if ( ks.isBurnt ) {
+				KernelScript kernelScript = kernelObject.GetComponent<KernelScript>();				
+				if ( kernelScript.isBurnt ) {
 					kernelBeingLased = kernelObject;
-					ks.Lase();
+					kernelScript.Lase();
 
 					break;
 				}
@@ -514,7 +514,7 @@ public class KernelLauncherScript : MonoBehaviour {
 				if ( frenzyNextKernelLaunchTime < 0f ) {
 					frenzyNextKernelLaunchTime = Random.Range(MinFrenzyKernelLaunchTime, MaxFrenzyKernelLaunchTime);
 					GameObject spawnedKernelObject = kernelPool.GetObject();
-					spawnedKernelObject.transform.position = transform.position + new Vector3(1f, 0f, 0f) * Random.Range(-2.5f, 2.5f);
+					spawnedKernelObject.transform.position = transform.position + Vector3.right * Random.Range(-2.5f, 2.5f);
 					KernelScript kernelScript = spawnedKernelObject.GetComponent<KernelScript>();
 					kernelScript.isBurnt = false;
 					kernelScript.launchDelayTime = 0f;
@@ -563,11 +563,11 @@ public class KernelLauncherScript : MonoBehaviour {
 						if ( shakeCoinPool.activeObjects.Count < 1 && ! directorScript.bonusSpinnerPanelScript.BonusRollStarted() && ! directorScript.pausePanelScript.isPaused() ) {
 							Vector3 spawnPositionMin = directorScript.popcornCamera.ViewportToWorldPoint(new Vector3(0.2f, 1f, 1.5f));
 							Vector3 spawnPositionMax = directorScript.popcornCamera.ViewportToWorldPoint(new Vector3(0.7f, 1f, 1.5f));
-							float random1Gen = Random.Range(0f, 1f);
+							float minWeight = Random.Range(0f, 1f);
 							// Picks a random point between 20% and 70% of the viewport width along
-							// its top edge. For example, random1Gen 0.25 gives 0.25*0.2 + 0.75*0.7
+							// its top edge. For example, minWeight 0.25 gives 0.25*0.2 + 0.75*0.7
 							// = 0.575.
-							Vector3 spawnPosition = spawnPositionMin * random1Gen + spawnPositionMax * (1f - random1Gen);
+							Vector3 spawnPosition = spawnPositionMin * minWeight + spawnPositionMax * (1f - minWeight);
 
 							GameObject spawnedShakeCoin = shakeCoinPool.GetObject();
 							spawnedShakeCoin.transform.position = spawnPosition;

@@ -138,12 +138,12 @@ public class KernelScript : MonoBehaviour
 		{	// Popping a regular kernel
 			Vector3 startingRot = new Vector3(Random.Range(RotMin, RotMax), Random.Range(RotMin, RotMax), Random.Range(RotMin, RotMax));
 			// Create popped corn from the object pools
-			GameObject pc = directorScript.kernelLauncherScript.popcornPool.GetObject();
-			pc.transform.position = transform.position;
-			pc.transform.localRotation = Quaternion.Euler(startingRot);
-			pc.rigidbody.velocity = new Vector3(Random.Range(XVelMin, XVelMax), Random.Range(YVelMin, YVelMax), 0);
-			pc.rigidbody.angularVelocity = startingRot;
-			pc.GetComponent<PoppedCornScript>().Reset();
+			GameObject poppedCorn = directorScript.kernelLauncherScript.popcornPool.GetObject();
+			poppedCorn.transform.position = transform.position;
+			poppedCorn.transform.localRotation = Quaternion.Euler(startingRot);
+			poppedCorn.rigidbody.velocity = new Vector3(Random.Range(XVelMin, XVelMax), Random.Range(YVelMin, YVelMax), 0);
+			poppedCorn.rigidbody.angularVelocity = startingRot;
+			poppedCorn.GetComponent<PoppedCornScript>().Reset();
 			
 			// Create pop particles
 			CornPopParticlesScript particles = directorScript.KernelPopParticlePool.GetObject().GetComponent<CornPopParticlesScript>();
@@ -186,7 +186,7 @@ public class KernelScript : MonoBehaviour
 		{
 			// Created only once per lase and destroyed in RemoveLaserLine, not pooled.
 			GameObject objectToInstantiate = Resources.Load("Prefabs/LaserEffect/wave billboard 11") as GameObject;
-			laserBeam = (GameObject)Instantiate(objectToInstantiate, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+			laserBeam = (GameObject)Instantiate(objectToInstantiate, transform.position, Quaternion.Euler(Vector3.zero));
 
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
@@ -211,7 +211,7 @@ public class KernelScript : MonoBehaviour
 		if (laserHalo == null)
 		{
 			GameObject objectToInstantiate = Resources.Load("Prefabs/LaserEffect/Explosion 10") as GameObject;
-			laserHalo = (GameObject)Instantiate(objectToInstantiate, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+			laserHalo = (GameObject)Instantiate(objectToInstantiate, transform.position, Quaternion.Euler(Vector3.zero));
 
 			if (directorScript.settingsSfxButtonScript.sfxEnabled)
 			{
@@ -228,7 +228,7 @@ public class KernelScript : MonoBehaviour
 			laserBeam.transform.position = transform.position;
 			
 			Vector3 dir = (transform.position - laserOrigin).normalized;
-			float cosTheta = Vector3.Dot(dir, new Vector3(0, -1, 0));
+			float cosTheta = Vector3.Dot(dir, Vector3.down);
 			// This is the angle between the beam and straight down. Acos gives only 0 to 180
 			// degrees, so the side the beam is on gives its sign.
 			float Theta = Mathf.Acos(cosTheta);
@@ -311,10 +311,10 @@ public class KernelScript : MonoBehaviour
 		}
 		
 		angVel -= angVel*0.01f;
-		Quaternion deltaRyo = Quaternion.Euler(angVel*Time.timeScale);
+		Quaternion spinStep = Quaternion.Euler(angVel*Time.timeScale);
 		
-		burntKernel.transform.localRotation *= deltaRyo;
-		kernel.transform.localRotation *= deltaRyo;
+		burntKernel.transform.localRotation *= spinStep;
+		kernel.transform.localRotation *= spinStep;
 		
 		if (directorScript.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.Show2KernelsAnd1BurntTutorial && !isBurnt &&
 			rigidbody.velocity.y < launchVel.y/3 && launchDelayTime == float.MaxValue)
