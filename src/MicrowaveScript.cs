@@ -117,14 +117,14 @@ public class MicrowaveScript : MonoBehaviour {
 			popcornBag.name = "popcornBag_after";
 			transitioningToShakeMode = true;
 		}else{
-			GameObject popcornBagBeforeObj = (GameObject)Resources.Load("Prefabs/BagShakeMode/popcornBag_before");
-			popcornBag = (GameObject)GameObject.Instantiate(popcornBagBeforeObj, popcornBagBeforeObj.transform.position, popcornBagBeforeObj.transform.localRotation);
+			GameObject bagBeforePrefab = (GameObject)Resources.Load("Prefabs/BagShakeMode/popcornBag_before");
+			popcornBag = (GameObject)GameObject.Instantiate(bagBeforePrefab, bagBeforePrefab.transform.position, bagBeforePrefab.transform.localRotation);
 			popcornBag.name = "popcornBag_before";
 			popcornBag.transform.parent = transform;
 			// The prefab's world position is used as the local offset inside the microwave.
-			popcornBag.transform.localPosition = popcornBagBeforeObj.transform.position;
-			popcornBag.transform.localScale = popcornBagBeforeObj.transform.localScale;
-			popcornBag.transform.localRotation = popcornBagBeforeObj.transform.localRotation;
+			popcornBag.transform.localPosition = bagBeforePrefab.transform.position;
+			popcornBag.transform.localScale = bagBeforePrefab.transform.localScale;
+			popcornBag.transform.localRotation = bagBeforePrefab.transform.localRotation;
 		}
 	}
 	

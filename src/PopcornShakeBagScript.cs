@@ -109,7 +109,7 @@ public class PopcornShakeBagScript : MonoBehaviour {
 	Vector3 OffYToPosOff(float offY) {
 		// Moves half a world unit per full screen height of drag; e.g. a 400 pixel drag on an 800
 		// pixel screen gives 0.25 up.
-		return new Vector3(0,1,0) * offY * 0.5f / Screen.height;
+		return Vector3.up * offY * 0.5f / Screen.height;
 	}
 	
 	//Take a Y delta dimension in pixels and convert it to a world rotation offset
@@ -234,7 +234,7 @@ public class PopcornShakeBagScript : MonoBehaviour {
 		{
 			// Swings from 90 to 270 degrees over the first half second; after that the bag is held
 			// at -90 + 1080, the same pose the achievement flips start from.
-			float swingFactor = Mathf.SmoothStep(0.0f, 1.0f, flipTime / (float)halfTransionTime);
+			float swingFactor = Mathf.SmoothStep(0.0f, 1.0f, flipTime / halfTransionTime);
 
 			transform.localRotation = Quaternion.Euler(new Vector3(90.0f + 180.0f * swingFactor, 0.0f, 180.0f));
 			// Rotating the offset with the bag makes it turn about bagFlipCenterPos rather than
@@ -243,7 +243,7 @@ public class PopcornShakeBagScript : MonoBehaviour {
 		}
 		else
 		{
-			transform.localRotation = Quaternion.Euler(new Vector3((float)-90 + totalFlip * 1.0f, 0.0f, 180.0f));
+			transform.localRotation = Quaternion.Euler(new Vector3(-90.0f + totalFlip * 1.0f, 0.0f, 180.0f));
 			transform.localPosition = bagFlipCenterPos + transform.localRotation * bagFlipCenterOffset;
 			finalScoreText.text = "" + (directorScript.scorePanelScript.GetCurrentPoints());
 		}
@@ -271,12 +271,12 @@ public class PopcornShakeBagScript : MonoBehaviour {
 			// dividing.
 			float swingFactor = Mathf.SmoothStep(0.0f, 1.0f, flipTime - transitonStart1);
 			
-			transform.localRotation = Quaternion.Euler(new Vector3((float)-90 + totalFlip * swingFactor, 0.0f, 180.0f));
+			transform.localRotation = Quaternion.Euler(new Vector3(-90.0f + totalFlip * swingFactor, 0.0f, 180.0f));
 			transform.localPosition = bagFlipCenterPos + transform.localRotation * bagFlipCenterOffset;
 		}
 		else if (flipTime < transitonStart2)
 		{
-			transform.localRotation = Quaternion.Euler(new Vector3((float)-90 + totalFlip * 1.0f, 0.0f, 180.0f));
+			transform.localRotation = Quaternion.Euler(new Vector3(-90.0f + totalFlip * 1.0f, 0.0f, 180.0f));
 			transform.localPosition = bagFlipCenterPos + transform.localRotation * bagFlipCenterOffset;
 			// Bonuses are revealed one per flip: first after 2 s, second after 3.5 s, third after
 			// 5 s; fewer than three awarded leaves later spinners hidden.
@@ -288,12 +288,12 @@ public class PopcornShakeBagScript : MonoBehaviour {
 		else if (flipTime < transitonStart2 + halfTransitonTime)
 		{
 			float swingFactor = Mathf.SmoothStep(0.0f, 1.0f, flipTime - transitonStart2);
-			transform.localRotation = Quaternion.Euler(new Vector3((float)-90 + totalFlip * swingFactor, 0.0f, 180.0f));
+			transform.localRotation = Quaternion.Euler(new Vector3(-90.0f + totalFlip * swingFactor, 0.0f, 180.0f));
 			transform.localPosition = bagFlipCenterPos + transform.localRotation * bagFlipCenterOffset;
 		}
 		else if (flipTime < transitonStart3)
 		{
-			transform.localRotation = Quaternion.Euler(new Vector3((float)-90 + totalFlip * 1.0f, 0.0f, 180.0f));
+			transform.localRotation = Quaternion.Euler(new Vector3(-90.0f + totalFlip * 1.0f, 0.0f, 180.0f));
 			transform.localPosition = bagFlipCenterPos + transform.localRotation * bagFlipCenterOffset;
 			if (awardedBonuses.Count >= 2)
 			{
@@ -303,12 +303,12 @@ public class PopcornShakeBagScript : MonoBehaviour {
 		else if (flipTime < transitonStart3 + halfTransitonTime)
 		{
 			float swingFactor = Mathf.SmoothStep(0.0f, 1.0f, flipTime - transitonStart3);
-			transform.localRotation = Quaternion.Euler(new Vector3((float)-90 + inverseTotalFlip * swingFactor, 0.0f, 180.0f));
+			transform.localRotation = Quaternion.Euler(new Vector3(-90.0f + inverseTotalFlip * swingFactor, 0.0f, 180.0f));
 			transform.localPosition = bagFlipCenterPos + transform.localRotation * bagFlipCenterOffset;
 		}
 		else if (flipTime < transitonStart4)
 		{
-			transform.localRotation = Quaternion.Euler(new Vector3((float)-90 + totalFlip * 1.0f, 0.0f, 180.0f));
+			transform.localRotation = Quaternion.Euler(new Vector3(-90.0f + totalFlip * 1.0f, 0.0f, 180.0f));
 			transform.localPosition = bagFlipCenterPos + transform.localRotation * bagFlipCenterOffset;
 			if (awardedBonuses.Count >= 3)
 			{
@@ -402,14 +402,14 @@ public class PopcornShakeBagScript : MonoBehaviour {
 		// Return to rest takes 0.2 s: factor 5 per second, then eased.
 		float factor = (Time.time - mouseLiftedTime) * 5.0f;
 		factor = Mathf.SmoothStep(0.0f, 1.0f, factor);
-		bool retValue;
+		bool poseUpdated;
 		
 		if (factor < 1.0f)
 		{
 			transform.position = factor * origPos + (1 - factor) * (origPos + OffYToPosOff(oldOffY));
 			transform.localRotation = Quaternion.Slerp(origRot * DirYToRotOff(oldDirY), origRot, factor);
 			bagDoneReturning = false;
-			retValue = true;
+			poseUpdated = true;
 		}
 		else
 		{
@@ -420,14 +420,14 @@ public class PopcornShakeBagScript : MonoBehaviour {
 				transform.position = origPos;
 				transform.localRotation = origRot;
 				bagDoneReturning = true;
-				retValue = true;
+				poseUpdated = true;
 			}
 			else
 			{
-				retValue = false;
+				poseUpdated = false;
 			}
 		}
-		return retValue;
+		return poseUpdated;
 	}
 	
     void Update() {

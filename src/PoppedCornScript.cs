@@ -38,7 +38,7 @@ public class PoppedCornScript : MonoBehaviour {
 		buttered = false;
 		
 		// Pooled pieces get reused, so Reset must undo any butter tint and texture.
-		this.renderer.material.color = new Color(1, 1, 1, 1);
+		this.renderer.material.color = Color.white;
 		this.renderer.material.mainTexture = directorScript.popcornTexture;
 	}
 	
@@ -57,8 +57,7 @@ public class PoppedCornScript : MonoBehaviour {
 		
 		path = PolynomialPath.CurveFlyToTarget(target, this.transform.position, FlyToScoreSpeed, directorScript.pausePanelScript.GetTime(), directorScript.popcornCamera, onlyDeflectDown);
 		
-		TrailRenderer tr = this.GetComponent<TrailRenderer>();
-		tr.time = TrailRendererTime;
+		this.GetComponent<TrailRenderer>().time = TrailRendererTime;
 	}
 	
 	public void Butter()
@@ -70,20 +69,20 @@ public class PoppedCornScript : MonoBehaviour {
 			this.renderer.material.color = new Color(1, 0.9f, 0, 1);
 			this.renderer.material.mainTexture = directorScript.butterTexture;
 			
-			GameObject particlesToCreate2 = directorScript.butterParticlePool.GetObject();
-			particlesToCreate2.transform.position = this.transform.position;
+			GameObject butterEffect = directorScript.butterParticlePool.GetObject();
+			butterEffect.transform.position = this.transform.position;
 			
-			ParticleSystem ps = particlesToCreate2.transform.GetChild(0).GetComponent<ParticleSystem>();
-			ps.Play();
+			ParticleSystem particles = butterEffect.transform.GetChild(0).GetComponent<ParticleSystem>();
+			particles.Play();
 			
 			buttered = true;
 			
 			GameObject plusOnePanel = directorScript.PlusOneScorePointsPanelPool.GetObject();
 			directorScript.SpawnScoreItem(plusOnePanel, 1, this.transform.localPosition, 0, 0);
 			
-			float randZAxis = Random.Range(-100.0f, 100.0f);
+			float sidewaysForce = Random.Range(-100.0f, 100.0f);
 			
-			rigidbody.AddForce(new Vector3(randZAxis, 1000, 0));
+			rigidbody.AddForce(new Vector3(sidewaysForce, 1000, 0));
 			
 			directorScript.AddButterSplash(this.transform.position);
 			
@@ -98,7 +97,7 @@ public class PoppedCornScript : MonoBehaviour {
 		totalButteredPopcorns += numAdditionalPopcornsButtered;
 		
 		// have to buttered 300 popcorn total
-		GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.BUTTER_BLASTER, (int)(((float)totalButteredPopcorns) / 300.0f * 100));
+		GameCenterManagerScript.instance.ReportAchievement(GameCenterManagerScript.Achievements.BUTTER_BLASTER, (int)(totalButteredPopcorns / 300.0f * 100));
 		
 		// now update the map
 		EncryptedPlayerPrefs.SetInt("TotalPopcornsButtered", totalButteredPopcorns);
@@ -131,7 +130,7 @@ public class PoppedCornScript : MonoBehaviour {
 		{
 			bool isDone;
 			
-			Vector3 pos = path.AnimateAlongPath(out isDone);
+			Vector3 pathPosition = path.AnimateAlongPath(out isDone);
 			
 			if(isDone)
 			{
@@ -148,7 +147,7 @@ public class PoppedCornScript : MonoBehaviour {
 			}
 			else
 			{
-				this.transform.position = pos;
+				this.transform.position = pathPosition;
 			}
 		}
 		else

@@ -70,9 +70,9 @@ public class ShakeCoinScript : MonoBehaviour
 
 				viewportPos.z = 1.0f;  // set the depth of the target.
 				
-				Vector3 pos = directorScript.popcornCamera.ViewportToWorldPoint( viewportPos );
+				Vector3 counterWorldPos = directorScript.popcornCamera.ViewportToWorldPoint( viewportPos );
 
-				path = PolynomialPath.CurveFlyToTarget( pos, transform.position, MoveSpeed, directorScript.pausePanelScript.GetTime (), directorScript.popcornCamera, false );
+				path = PolynomialPath.CurveFlyToTarget( counterWorldPos, transform.position, MoveSpeed, directorScript.pausePanelScript.GetTime (), directorScript.popcornCamera, false );
 				tr.time = shakeCoinTrailTime;
 
 				if( directorScript.settingsSfxButtonScript.sfxEnabled )
@@ -97,7 +97,7 @@ public class ShakeCoinScript : MonoBehaviour
 		shakeCoin.transform.localRotation *= Quaternion.Euler( initialAngularVelocity * Time.timeScale  ); 
 
 		// Without a rigidbody, the coin is treated as moving down for the area check.
-		Vector3 velocity = rigidbody != null ? rigidbody.velocity : new Vector3( 0, -1, 0 );
+		Vector3 velocity = rigidbody != null ? rigidbody.velocity : Vector3.down;
 		if( directorScript.IsOutsideGameplayArea( transform.position, velocity ) )
 		{
 			RemoveSelf();
