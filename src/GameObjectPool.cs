@@ -29,9 +29,9 @@ public class GameObjectPool
 
             // GetComponent returns only the first script, so only that script's pending Invokes
             // are cancelled.
-            MonoBehaviour mb = member.GetComponent<MonoBehaviour>();
-            if (mb != null)
-                mb.CancelInvoke(); //Enforce clear state
+            MonoBehaviour script = member.GetComponent<MonoBehaviour>();
+            if (script != null)
+                script.CancelInvoke(); //Enforce clear state
             inactiveObjects[i] = member;
         }
         numInactiveObjs = numObjs;
@@ -41,44 +41,44 @@ public class GameObjectPool
     /// Each object should come back once; a second return would store it twice and hand it out
     /// twice.
     /// </summary>
-    public void ReturnObject(GameObject obj)
+    public void ReturnObject(GameObject returnedObject)
     {
         //I will make sure to only ever to this to the actual object
-        activeObjects.Remove(obj);
-        obj.SetActive(false);
+        activeObjects.Remove(returnedObject);
+        returnedObject.SetActive(false);
         
         if ((numInactiveObjs+1) > inactiveObjects.Length)
         {
-            GameObject[] temp = inactiveObjects;
+            GameObject[] oldObjects = inactiveObjects;
             // Doubles when full, e.g. 4 slots become 8. Max(1, ...) lets a pool built with zero
             // objects grow past zero length.
-            inactiveObjects = new GameObject[System.Math.Max(1, temp.Length*2)];
-            System.Array.Copy(temp, inactiveObjects, temp.Length);
+            inactiveObjects = new GameObject[System.Math.Max(1, oldObjects.Length*2)];
+            System.Array.Copy(oldObjects, inactiveObjects, oldObjects.Length);
         }
 
-        inactiveObjects[numInactiveObjs] = obj;
+        inactiveObjects[numInactiveObjs] = returnedObject;
         numInactiveObjs++;
     }
 
     //Can always instantiate more
     public GameObject GetObject()
     {
-        GameObject retObj;
+        GameObject handedOut;
         if (numInactiveObjs < 1)
         {
-            retObj = (GameObject)GameObject.Instantiate(prefab, prefab.transform.position, prefab.transform.localRotation);
+            handedOut = (GameObject)GameObject.Instantiate(prefab, prefab.transform.position, prefab.transform.localRotation);
         }
         else
         {
-            retObj = inactiveObjects[numInactiveObjs - 1];
+            handedOut = inactiveObjects[numInactiveObjs - 1];
             // Clearing the slot stops the array holding a reference to an object now in use.
             inactiveObjects[numInactiveObjs - 1] = null;
             numInactiveObjs--;
         }
 
-        retObj.SetActive(true);
-        activeObjects.Add(retObj);
-        return retObj;
+        handedOut.SetActive(true);
+        activeObjects.Add(handedOut);
+        return handedOut;
     }
 
 }

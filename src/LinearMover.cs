@@ -65,9 +65,7 @@ public class LinearMover {
 	
 	public Vector3 Move (float currentTime) { 
 		
-		float moveRatioSmooth = getMovePercent(currentTime);
-		
-		lastPos = RawLerpWithPct(moveRatioSmooth);
+		lastPos = RawLerpWithPct(getMovePercent(currentTime));
 		return lastPos;
 	}
 	
@@ -79,12 +77,7 @@ public class LinearMover {
 		
 		// lastPos is updated only by Move, so this needs Move called past the end time; each axis
 		// must be within 0.001.
-		if((currentTime > startTime+moveTime) && Mathf.Abs(lastPos.x-endPos.x) < 0.001 
-			&& Mathf.Abs(lastPos.y-endPos.y) < 0.001 && Mathf.Abs(lastPos.z-endPos.z) < 0.001) {
-			return true;
-		}
-		else {
-			return false;	
-		}
+		return (currentTime > startTime+moveTime) && Mathf.Abs(lastPos.x-endPos.x) < 0.001 
+			&& Mathf.Abs(lastPos.y-endPos.y) < 0.001 && Mathf.Abs(lastPos.z-endPos.z) < 0.001;
 	}
 }

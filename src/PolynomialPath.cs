@@ -45,29 +45,29 @@ public class PolynomialPath {
     {
 
         // our new point
-        Vector3 vOut = new Vector3(0, 0, 0);
+        Vector3 vOut = Vector3.zero;
 
         // loop through all the points
         for (int i = 0; i < points.Count; ++i)
         {
             // our polynomial items
-            float up = 1;
-            float down = 1;
+            float numerator = 1;
+            float denominator = 1;
 
             // do the calculations
-            for (int x = 0; x < points.Count; ++x)
+            for (int j = 0; j < points.Count; ++j)
             {
-                if (i != x)
+                if (i != j)
                 {
                     // Basis i is 1 at its own parameter and 0 at the others, so Eval(0) is the
                     // first point and Eval(1) the last.
-                    up *= time - ((Vector4)points[x]).w;
-                    down *= ((Vector4)points[i]).w - ((Vector4)points[x]).w;
+                    numerator *= time - ((Vector4)points[j]).w;
+                    denominator *= ((Vector4)points[i]).w - ((Vector4)points[j]).w;
                 }
             }
 
             // add the summed up point to our results
-            vOut += new Vector3(((Vector4)points[i]).x, ((Vector4)points[i]).y, ((Vector4)points[i]).z) * (up / down);
+            vOut += new Vector3(((Vector4)points[i]).x, ((Vector4)points[i]).y, ((Vector4)points[i]).z) * (numerator / denominator);
         }
 
         return vOut;
@@ -124,7 +124,7 @@ public class PolynomialPath {
 		float elapsedTime = director.pausePanelScript.GetTime() - startTime;
 		if(elapsedTime >= 0) {
 			if(elapsedTime < moveTime) {
-				float t = ((float)elapsedTime)/((float)moveTime);
+				float t = elapsedTime/moveTime;
 				// Squaring eases in: at half the move time, t is 0.25.
 				t = Mathf.Pow (t, 2);
 				return Eval(t);
