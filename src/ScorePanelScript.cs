@@ -42,7 +42,7 @@ public class ScorePanelScript : MonoBehaviour {
 	
 	public TweenScale starTweenScale;
 	bool TurnOnTween = false;
-	float oldRot = 0;
+	float lastSpinSpeed = 0;
 	int rotSign = 0;
 	
 	public Vector2 cornerOffset;
@@ -287,17 +287,17 @@ public class ScorePanelScript : MonoBehaviour {
 	
 	public void MoveIntoPosition(bool moveIntoPos)
 	{
-		Vector2 ngs = directorScript.GetEffectiveNGUIScreenSize();
+		Vector2 screenSize = directorScript.GetEffectiveNGUIScreenSize();
 		if(moveIntoPos)
 		{
 			// The top-left corner of the NGUI screen, pulled inward by cornerOffset.
-			sp.target = (new Vector2(-ngs.x / 2.0f, ngs.y / 2.0f) - cornerOffset);
+			sp.target = (new Vector2(-screenSize.x / 2.0f, screenSize.y / 2.0f) - cornerOffset);
 		}
 		else
 		{
-			// Off-screen spot: the same corner pushed up by twice cornerOffset.y. Example: ngs
-			// (800,480) and offset (50,40) gives (-450,200) in place and (-450,280) hidden.
-			sp.target = (new Vector2(-ngs.x / 2.0f, ngs.y / 2.0f) - cornerOffset + new Vector2(0, 1) * cornerOffset.y * 2);
+			// Off-screen spot: the same corner pushed up by twice cornerOffset.y. Example:
+			// screenSize (800,480) and offset (50,40) gives (-450,200) in place and (-450,280) hidden.
+			sp.target = (new Vector2(-screenSize.x / 2.0f, screenSize.y / 2.0f) - cornerOffset + Vector2.up * cornerOffset.y * 2);
 		}
 		
 		sp.enabled = true;
@@ -335,12 +335,12 @@ public class ScorePanelScript : MonoBehaviour {
 	
 	public void DisplayPlusPointsLabel(int numPoints)
 	{
-		GameObject particlesToCreate = NGUITools.AddChild(this.gameObject, ScorePlusPointsLabelPrefab);
-		particlesToCreate.transform.parent = this.transform;
-		particlesToCreate.transform.localPosition = ScorePlusPointsLabelPrefab.transform.localPosition;
-		particlesToCreate.transform.localScale = ScorePlusPointsLabelPrefab.transform.localScale;
+		GameObject plusPointsLabel = NGUITools.AddChild(this.gameObject, ScorePlusPointsLabelPrefab);
+		plusPointsLabel.transform.parent = this.transform;
+		plusPointsLabel.transform.localPosition = ScorePlusPointsLabelPrefab.transform.localPosition;
+		plusPointsLabel.transform.localScale = ScorePlusPointsLabelPrefab.transform.localScale;
 		
-		ScorePlusPointsLabelScript plusPointsScript = particlesToCreate.GetComponent<ScorePlusPointsLabelScript>();
+		ScorePlusPointsLabelScript plusPointsScript = plusPointsLabel.GetComponent<ScorePlusPointsLabelScript>();
 		plusPointsScript.SetPoints(numPoints);
 	}
 	
@@ -386,17 +386,17 @@ public class ScorePanelScript : MonoBehaviour {
 	{
 		// The star's scale gap from the tween's end value sets the spin speed, so it rotates only
 		// while the pulse is moving and stops once scale settles.
-		float amtOn = (starSpritePanel.transform.localScale.x - starTweenScale.to.x) * 40;
+		float spinSpeed = (starSpritePanel.transform.localScale.x - starTweenScale.to.x) * 40;
 		
-		if(oldRot != amtOn)
+		if(lastSpinSpeed != spinSpeed)
 		{
-			starSpritePanel.transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, amtOn * rotSign / 3));
+			starSpritePanel.transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, spinSpeed * rotSign / 3));
 		}
 		else
 		{
 			starSpritePanel.transform.localRotation *= Quaternion.identity;
 		}
 		
-		oldRot = amtOn;
+		lastSpinSpeed = spinSpeed;
 	}
 }
