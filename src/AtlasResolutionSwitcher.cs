@@ -12,18 +12,17 @@ public class AtlasResolutionSwitcher : MonoBehaviour {
 	void Awake() {
 		DontDestroyOnLoad(gameObject);
 		
-		bool useHd = shouldUseHd();
-		string ext = useHd?"HD":"SD";
+		string suffix = shouldUseHd()?"HD":"SD";
 		
 		//Atlases
 		foreach(GameObject atlas in atlases) {
-			UIAtlas atlasSpriteThing = atlas.GetComponent<UIAtlas>();
+			UIAtlas uiAtlas = atlas.GetComponent<UIAtlas>();
 			// The suffix is added to the object's name, e.g. an atlas named Menu loads
 			// NGUIAtluses/SDAtluses/MenuSD from a Resources folder.
-			string path = "NGUIAtluses/" + ext + "Atluses/" + atlasSpriteThing.name + ext;
+			string path = "NGUIAtluses/" + suffix + "Atluses/" + uiAtlas.name + suffix;
 			GameObject atlasPrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
 			if(atlasPrefab!=null) {
-				atlasSpriteThing.replacement = atlasPrefab.GetComponent<UIAtlas>();
+				uiAtlas.replacement = atlasPrefab.GetComponent<UIAtlas>();
 			}
 			else {
 				// A missing prefab leaves the current replacement as it was.
@@ -33,11 +32,11 @@ public class AtlasResolutionSwitcher : MonoBehaviour {
 		
 		//Fonts
 		foreach(GameObject font in fonts) {
-			UIFont fontSpriteThing = font.GetComponent<UIFont>();
-			string path="Fonts/" + fontSpriteThing.name + ext;
+			UIFont uiFont = font.GetComponent<UIFont>();
+			string path="Fonts/" + uiFont.name + suffix;
 			GameObject fontPrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
 			if(fontPrefab!=null) {
-				fontSpriteThing.replacement = fontPrefab.GetComponent<UIFont>();
+				uiFont.replacement = fontPrefab.GetComponent<UIFont>();
 			}
 			else {
 				Debug.Log("Failed to load font replacement at: " + path);

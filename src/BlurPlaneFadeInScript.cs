@@ -77,27 +77,27 @@ public class BlurPlaneFadeInScript : MonoBehaviour
         time += updateRate*sign;
         // Alpha reaches full at time 0.5. Because the invoke keeps repeating after that, the
         // completion callback fires again on every tick until RemoveSelf is called.
-        float f = Mathf.Clamp01(time*2f);
+        float alpha = Mathf.Clamp01(time*2f);
         if (renderer.material.HasProperty("_MainTexColor"))
         {
             Color color = renderer.material.GetColor("_MainTexColor");
-            color.a = f;
+            color.a = alpha;
             renderer.material.SetColor("_MainTexColor", color);
         }
         else
         {
             // Materials without _MainTexColor are darkened through _MainTexAmt, scaled by
             // TutorialPlaneDarkenss.
-            renderer.material.SetFloat("_MainTexAmt", f*TutorialPlaneDarkenss);
+            renderer.material.SetFloat("_MainTexAmt", alpha*TutorialPlaneDarkenss);
         }
-        if (f >= 1.0 && sign > 0f)
+        if (alpha >= 1.0 && sign > 0f)
         {
             if (fadeInCompleteAction != null)
             {
                 fadeInCompleteAction(true);
             }
         }
-        else if (f <= 0f && sign < 0f && fadeInCompleteAction != null)
+        else if (alpha <= 0f && sign < 0f && fadeInCompleteAction != null)
         {
             fadeInCompleteAction(false);
         }

@@ -50,17 +50,17 @@ public class ContactingAppStorePanelScript : MonoBehaviour {
 				// Scaled delta time, so the fade freezes while Time.timeScale is 0.
 				appearingTime += director.pausePanelScript.GetDeltaTime() * sign;
 		
-		float alpha = Mathf.SmoothStep (0, 0.8f, appearingTime / appearTime);
+		float panelAlpha = Mathf.SmoothStep (0, 0.8f, appearingTime / appearTime);
 		foreach (UIWidget widget in panel.widgets) {
-			widget.alpha = alpha;
+			widget.alpha = panelAlpha;
 		}
 		
-		if (alpha <= 0) {
+		if (panelAlpha <= 0) {
 			this.gameObject.SetActive (false);
 		}
 		
 		// 0.8 is the SmoothStep ceiling above, so this is the fully faded-in state.
-		if(alpha >= 0.8) {
+		if(panelAlpha >= 0.8) {
 			if(fullyFadedInCallback != null) {
 				fullyFadedInCallback(true);
 			}

@@ -70,11 +70,11 @@ public class MainCameraScript : MonoBehaviour {
 		{
 			enviromentTransformObjects.Add(child);
 			
-			OrigTransform ot = new OrigTransform();
-			ot.origPosition = child.position;
-			ot.origScale = child.localScale;
+			OrigTransform origTransform = new OrigTransform();
+			origTransform.origPosition = child.position;
+			origTransform.origScale = child.localScale;
 			
-			enviromentObjsOrigTransforms.Add(ot);
+			enviromentObjsOrigTransforms.Add(origTransform);
 		}
 
 		

@@ -66,9 +66,9 @@ public class MicrowaveTimerTextScript : MonoBehaviour
 			// get a leading zero, for example 7 shows 0:07.
 			thisText.text = "0:" + (time <= 9 ? "0" + time : time.ToString());
 			thisText.transform.localScale = thisTextOrigScale;
-			Color c = thisText.renderer.material.GetColor("_MainTexColor");
-			c.a = 1.0f;
-			thisText.renderer.material.SetColor("_MainTexColor", c);
+			Color color = thisText.renderer.material.GetColor("_MainTexColor");
+			color.a = 1.0f;
+			thisText.renderer.material.SetColor("_MainTexColor", color);
 		}
 		
 		// play aud file
@@ -124,17 +124,17 @@ public class MicrowaveTimerTextScript : MonoBehaviour
 			int whichSecond = (int)(time * frenzyLabelBlinkTimesPerSecond);
 			int blinkOnOrOffThisSecond = whichSecond % 2; 
 			
-			Color c = thisText.renderer.material.GetColor("_MainTexColor");
+			Color color = thisText.renderer.material.GetColor("_MainTexColor");
 			if(blinkOnOrOffThisSecond > 0)
 			{
-				c.a = 1;
+				color.a = 1;
 			}
 			else
 			{
-				c.a = 0;
+				color.a = 0;
 			}
 			
-			thisText.renderer.material.SetColor("_MainTexColor", c);
+			thisText.renderer.material.SetColor("_MainTexColor", color);
 		}
 	}
 }

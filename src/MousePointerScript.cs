@@ -3,8 +3,8 @@ using UnityEngine;
 public class MousePointerScript : MonoBehaviour 
 {
 	// Fun trail and click particles
-	private TrailRenderer tr;
-	private float trTime;
+	private TrailRenderer trail;
+	private float trailTime;
 	private Vector3 origScale;
 	public GameObject clickParticles;
 	private ParticleSystem particles;
@@ -21,8 +21,8 @@ public class MousePointerScript : MonoBehaviour
 	void Awake()
 	{
 		// fun trail and click particles setup
-		tr = gameObject.GetComponent<TrailRenderer>();
-		trTime = tr.time;
+		trail = gameObject.GetComponent<TrailRenderer>();
+		trailTime = trail.time;
 		origScale = transform.localScale;
 		
 		directorScript = GameObject.Find("Director").GetComponent<DirectorScript>();
@@ -57,17 +57,17 @@ public class MousePointerScript : MonoBehaviour
 	
 	private void Enable()
 	{
-		tr.time = trTime;
+		trail.time = trailTime;
 		// The pointer and trail stay hidden during any tutorial.
 		if (directorScript.kernelLauncherScript.tutorialMode == KernelLauncherScript.TutorialMode.TutorialFinished)
 		{
 			renderer.enabled = true;
-			tr.renderer.enabled = true;
+			trail.renderer.enabled = true;
 		}
 		else
 		{
 			renderer.enabled = false;
-			tr.renderer.enabled = false;
+			trail.renderer.enabled = false;
 		}
 	}
 	
@@ -76,7 +76,7 @@ public class MousePointerScript : MonoBehaviour
 	{
 		gameObject.SetActive(false);
 		// A trail time of 0 clears the trail, and Enable restores it.
-		tr.time = 0;
+		trail.time = 0;
 		renderer.enabled = false;
 		if (particles != null)
 			particles.gameObject.SetActive(false);

@@ -93,9 +93,9 @@ public class ObtainedPowerupsPanelScript : MonoBehaviour
 		EncryptedPlayerPrefs.SetInt("PowerupHasBeenUsed_" + powerup.ToString(), 1);
 		System.Array powerups = System.Enum.GetValues(typeof(BonusSpinnerPanelScript.Powerups));
 		float numPowerupsHaveBeenUsed = 0;
-		foreach (BonusSpinnerPanelScript.Powerups p in powerups)
+		foreach (BonusSpinnerPanelScript.Powerups kind in powerups)
 		{
-			if (EncryptedPlayerPrefs.GetInt("PowerupHasBeenUsed_" + p.ToString(), 0) > 0)
+			if (EncryptedPlayerPrefs.GetInt("PowerupHasBeenUsed_" + kind.ToString(), 0) > 0)
 				numPowerupsHaveBeenUsed++;
 		}
 		// Float division gives a percentage, e.g. 3 of 4 kinds used = 75. A repeat use adds
@@ -158,7 +158,7 @@ public class ObtainedPowerupsPanelScript : MonoBehaviour
 				PowerupPanelScript curPanel = (PowerupPanelScript)powerupPanels[i];
 				// Each older panel sits a whole number of spacings left of the newest, with z + 1
 				// so it draws behind it.
-				curPanel.transform.localPosition = lastPanel.transform.localPosition + new Vector3(0, 0, 1) + Vector3.left*powerupPanelSpacing*(powerupPanels.Count-1-i);
+				curPanel.transform.localPosition = lastPanel.transform.localPosition + Vector3.forward + Vector3.left*powerupPanelSpacing*(powerupPanels.Count-1-i);
 			}
 		}
 	}

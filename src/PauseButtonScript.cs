@@ -25,8 +25,8 @@ public class PauseButtonScript : MonoBehaviour
 			// drops below it by cornerOffset.y plus half the button height in NGUI units.
 			// extents.y is a half size, divided by the UIRoot scale.
 			onScreenPos = -effectiveNGUIScreenSize/2 + cornerOffset;	
-			float theButtonSize = (this.collider.bounds.extents.y/director.UIRoot2D.transform.localScale.y);
-			offScreenPos = -effectiveNGUIScreenSize/2 + cornerOffset + new Vector2(0, -(cornerOffset.y + theButtonSize));
+			float buttonHalfHeight = (this.collider.bounds.extents.y/director.UIRoot2D.transform.localScale.y);
+			offScreenPos = -effectiveNGUIScreenSize/2 + cornerOffset + new Vector2(0, -(cornerOffset.y + buttonHalfHeight));
 		
 		if(moveIntoPos)
 		{

@@ -87,7 +87,7 @@ public class PopupPanelScript : MonoBehaviour
 		animationTime += (1.0f/Application.targetFrameRate) * animDir * 3.0f;
 		
 			
-		if(animationTime >= 0 && animationTime <= animation["PopupPanelAnimation"].length)//still playing
+		if(animationTime >= 0 && animationTime <= animation[popUpAnimationName].length)//still playing
 		{
 			animation[popUpAnimationName].time = animationTime;
 			animation[popUpAnimationName].enabled = true;
@@ -109,7 +109,7 @@ public class PopupPanelScript : MonoBehaviour
 			else
 			{
 				// Once opening is done, the scale is held at a fixed 0.657.
-				this.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f) * .6570f;
+				this.transform.localScale = Vector3.one * .6570f;
 			}
 		}
 		

@@ -259,22 +259,22 @@ public class ShopPanelScript : MonoBehaviour
 			else 
 			{
 				clipRange = scrollPanel.clipRange;
-				float height = director.GetEffectiveNGUIScreenSize().y;
-				float bh = bar.transform.localScale.y;
+				float screenHeight = director.GetEffectiveNGUIScreenSize().y;
+				float barHeight = bar.transform.localScale.y;
 				// The clip height is the screen height minus the bar, converted to local units.
 				// For example, 640, bar 100 and scale 2 give 540/2 = 270. The spring target is
 				// then (135*2-50)/2 = 110.
-				clipRange.w = height - bh;
+				clipRange.w = screenHeight - barHeight;
 				clipRange.w /= transform.localScale.y;				
 				scrollPanel.clipRange = clipRange;
 
 				
 				
-				scrollPanelSp.target.y = ((clipRange.w/2)*transform.localScale.y - (bh/2))/transform.localScale.y;
+				scrollPanelSp.target.y = ((clipRange.w/2)*transform.localScale.y - (barHeight/2))/transform.localScale.y;
 				
-				Vector3 tempPos =scrollPanel.transform.parent.transform.position;
-				tempPos.y = (-(bar.transform.lossyScale.y/2.0f));
-				scrollPanel.transform.parent.transform.position = tempPos;
+				Vector3 scrollParentPos =scrollPanel.transform.parent.transform.position;
+				scrollParentPos.y = (-(bar.transform.lossyScale.y/2.0f));
+				scrollPanel.transform.parent.transform.position = scrollParentPos;
 				
 				
 				//get all the panels to init themselves

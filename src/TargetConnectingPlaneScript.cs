@@ -33,10 +33,10 @@ public class TargetConnectingPlaneScript : MonoBehaviour
 		directorScript.TargetConnectingPlanePool.ReturnObject(this.gameObject);
 	}
 	
-	public void PlayFadeToRedAnimation(DirectorScript.KernelQueue kq)
+	public void PlayFadeToRedAnimation(DirectorScript.KernelQueue queue)
 	{
 		animation.Play();
-		kernelQueue = kq;
+		kernelQueue = queue;
 	}
 	
 	/// <summary>

@@ -39,10 +39,10 @@ public class TargetIconScript : MonoBehaviour
 		directorScript.TargetIconPool.ReturnObject(this.gameObject);
 	}
 	
-	public void PlayFadeToRedAnimation(DirectorScript.KernelQueue kq)
+	public void PlayFadeToRedAnimation(DirectorScript.KernelQueue queue)
 	{
 		animation.Play();
-		kernelQueue = kq;
+		kernelQueue = queue;
 	}
 	
 	public void RemoveSelf()
@@ -60,16 +60,16 @@ public class TargetIconScript : MonoBehaviour
 		// subtle startup animation
 		float animPeriod = 0.2f;
 		float timeElapsed = directorScript.pausePanelScript.GetRealTime() - startTime;
-		float param = timeElapsed/animPeriod;
+		float progress = timeElapsed/animPeriod;
 		// Over 0.2 s it grows from 0 to full scale in the first half, shrinks back to 0 in the
 		// second half, then settles at full scale.
-		if (param < 0.5f)
+		if (progress < 0.5f)
 		{
-			transform.localScale = startScale*Mathf.SmoothStep(0, 1, 2*param);
+			transform.localScale = startScale*Mathf.SmoothStep(0, 1, 2*progress);
 		}
-		else if (param < 1f)
+		else if (progress < 1f)
 		{
-			transform.localScale = startScale*Mathf.SmoothStep(1, 0, 2*(param-0.5f));
+			transform.localScale = startScale*Mathf.SmoothStep(1, 0, 2*(progress-0.5f));
 		}
 		else
 		{

@@ -40,8 +40,7 @@ public class PowerupPanelScript : MonoBehaviour {
 													    powerupIcon.sprite.inner.height * resMultY, 
 													    powerupIcon.transform.localScale.z );
 		// Duration is measured from Awake's time, not from this call.
-		float powerupDuration = getPowerupDuration( name );
-		endTime = startTime + powerupDuration;
+		endTime = startTime + getPowerupDuration( name );
 		switch ( name ) {
 		case "game_powerup_bomb":
 			slider.gameObject.SetActive( false );
