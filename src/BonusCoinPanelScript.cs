@@ -114,8 +114,7 @@ public class BonusCoinPanelScript : MonoBehaviour
 
     public bool SufficentCoinsForBonusSpin()
     {
-        int coinsRequired = NumCoinsRequiredForBonusSpin();
-        return numCoins >= coinsRequired;
+        return numCoins >= NumCoinsRequiredForBonusSpin();
     }
 
     public bool CheckAndRemoveCoinsForSpin()
